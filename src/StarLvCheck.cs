@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class StarLvCheck : MonoBehaviour
+{
+    private void OnEnable()
+    {
+        // The first child shows only while porpsNum[2] is at least one.
+        if (GameTempDate.porpsNum[2] < 1)
+        {
+            transform.GetChild(0).gameObject.SetActive(false);
+        }
+        else
+        {
+            transform.GetChild(0).gameObject.SetActive(true);
+        }
+    }
+}
