@@ -1,0 +1,1 @@
+public static class Level { public static void Build(int index) { } }

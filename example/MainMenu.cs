@@ -1,0 +1,1 @@
+public static class MainMenu { public static void Build() { } }

@@ -1,0 +1,1 @@
+public static class StartScene { public static void Build() { } }
