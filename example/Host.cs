@@ -13,10 +13,13 @@ public static class Host
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-    // Settings from the environment: FPS (frame rate), SEED (random seed); PREFS_FILE, CONFIG_HOST,
-    // AD_FAIL and PERMISSION_DENY are read where they act.
+    // Settings from the environment: FPS (frame rate), SEED (random seed), ONLINE (serve the remote
+    // settings, CONFIG_FILE or stubs/web's config.json, and point the config URLs at them through
+    // CONFIG_HOST); PREFS_FILE, AD_FAIL and PERMISSION_DENY are read where they act.
     public static void Start()
     {
+        if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ONLINE")))
+            Environment.SetEnvironmentVariable("CONFIG_HOST", ConfigServer.Start(Environment.GetEnvironmentVariable("CONFIG_FILE") ?? Path.Combine(AppContext.BaseDirectory, "config.json")));
         if (int.TryParse(Environment.GetEnvironmentVariable("FPS"), out int fps) && fps > 0) EngineHost.frameLength = 1f / fps;
         if (int.TryParse(Environment.GetEnvironmentVariable("SEED"), out int seed)) UnityEngine.Random.InitState(seed);
         Scenes.Register();

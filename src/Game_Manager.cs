@@ -1610,6 +1610,13 @@ public class Game_Manager : MonoBehaviour
 
     public void SaveAndExit()
     {
+        Transform car = PlayerCtr.Instance.car.transform;
+        GameDataManager.SetFloatArray("carPos", new[] { car.position.x, car.position.y, car.position.z });
+        GameDataManager.SetFloatArray("carRos", new[] { car.localEulerAngles.x, car.localEulerAngles.y, car.localEulerAngles.z });
+        GameDataManager.SetInt("GameState", GameState);
+        GameDataManager.SetInt("SceneIndex", GameTempDate.SceneIndex);
+        ReturnToMainScene();
+        GameDataManager.SetBool("hasScave", true);
     }
     public void PlaySound(int _index)
     {

@@ -33,7 +33,8 @@ public class PeopleAniCtr : MonoBehaviour
     }
     public IEnumerator PeoPleTOCarAni() {
         while (true) {
-            if (speed != Vector3.zero)
+            // peopleMoveSpeed steps a tick: the skip button makes the walk that many times faster.
+            for (int k = 0; k < Game_Manager.Instance.peopleMoveSpeed && speed != Vector3.zero; k++)
             {
                 startSpeedNum++;
                 if (startSpeedNum >= pathSpeedNum)
