@@ -56,6 +56,8 @@ public static class Host
         var shown = new Dictionary<string, string>();
         foreach (var t in Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Text>()).Where(t => t != null && t.enabled && !string.IsNullOrEmpty(t.text)))
             shown[PathOf(t.transform)] = t.text;
+        foreach (var t in Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<TextMesh>()).Where(t => t != null && !string.IsNullOrEmpty(t.text)))
+            shown[PathOf(t.transform)] = t.text;
         for (int i = 0; i < GUI.labels.Count; i++) shown["label " + i] = GUI.labels[i];
         return shown;
     }
@@ -68,6 +70,8 @@ public static class Host
         string did;
         try { did = Act(w); }
         catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { return "? " + e.Message; }
+        // As in the engine, an exception in a handler is logged and play goes on.
+        catch (Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message); did = line.Trim() + " (failed)"; }
         if (w[0] == "show") return did;
         if (w[0] != "wait") EngineHost.Step();
         var after = Screen();
@@ -79,7 +83,7 @@ public static class Host
 
     static string Act(string[] w)
     {
-        string name = w.Length > 1 ? w[1] : throw new ArgumentException("usage: " + w[0] + " NAME ...");
+        string name = w.Length > 1 ? w[1] : w[0] == "show" ? "" : throw new ArgumentException("usage: " + w[0] + " NAME ...");
         string arg = w.Length > 2 ? w[2] : "";
         float F(string s) => float.Parse(s, Inv);
         switch (w[0])

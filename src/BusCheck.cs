@@ -225,15 +225,15 @@ public class BusCheck : MonoBehaviour
       
     }
    
-    /// <summary>
-    /// Restores the point names so they can count again on re-entry. Once a counter reaches 4 it is
-    /// left as is, which latches the stop.
-    /// </summary>
     // A solid collider met: damage by speed (Game_Manager.CarBodyChange).
     private void OnCollisionEnter(Collision collision)
     {
         Game_Manager.Instance.CarBodyChange();
     }
+    /// <summary>
+    /// Restores the point names so they can count again on re-entry. Once a counter reaches 4 it is
+    /// left as is, which latches the stop.
+    /// </summary>
     private void OnTriggerExit(Collider other)
     {
         switch (other.name)

@@ -973,6 +973,7 @@ public class Game_Manager : MonoBehaviour
             TpopUp.pScrollbar.size = 0;
             SetEngineState(false);
             TpopUp.Pop_Up.GetChild(0).gameObject.SetActive(true);
+            StartCoroutine("PopCountDown");
         }
         else if (TpopUp.pType < 6)
         {

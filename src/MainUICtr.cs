@@ -362,7 +362,7 @@ public class MainUICtr : MonoBehaviour {
         yield return new WaitForSeconds(0.05f);
 
         GameTempDate.Shuffle(GameTempDate.Rstartindex);
-        ResteLvInfo(GameTempDate.lvinfo, GameTempDate.RLevel, GameTempDate.mlevelNum, 1);  //港城GameTempDate.Level[0]==1 故按1计算
+        ResteLvInfo(GameTempDate.lvinfo, GameTempDate.RLevel, GameTempDate.mlevelNum, 16);  //港城关卡值为0-15, 按16取余即为行号
         // Both scratch lists are shared by the three cities and must be empty before the next city
         // fills them.
         GameTempDate.Rcar_starlevl.Clear();

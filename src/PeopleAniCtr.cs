@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Walks a passenger along the children of wait_peoplePath to seat endpath, or back out. It moves
-/// one fixed step every tick.
+/// peopleMoveSpeed fixed steps every tick on the way in.
 /// </summary>
 public class PeopleAniCtr : MonoBehaviour
 {

@@ -95,7 +95,8 @@ public class startInfoUpdate : MonoBehaviour
             GameTempDate.tInfopercentage[i] = 100;
         }
         UpdateBtn();
-        Game_Manager.Instance.ResetTinfo();
+        // In the main menu there is no level to refresh.
+        if (Game_Manager.Instance) Game_Manager.Instance.ResetTinfo();
         GameTempDate.ShowToast("车辆状态已完全恢复");
     }
 }

@@ -146,8 +146,8 @@ namespace UnityEngine
             {
                 foreach (Transform t in go.transform.Walk().Reverse())
                 {
-                    foreach (var c in t.gameObject.components.ToList()) Destroy(c);
-                    t.gameObject.destroyed = true;
+                    foreach (var c in t.gameObject.components.Skip(1).ToList()) Destroy(c);
+                    t.gameObject.destroyed = t.destroyed = true;
                 }
                 go.transform._parent?.children.Remove(go.transform);
                 go.transform._parent = null;

@@ -1,0 +1,293 @@
+// The main menu's jobs (PLAN 1-11, 13-16, 26, 27, 29) played through the start and menu scenes, then the
+// rules they rest on: sign-in days, lottery prizes, claim counts, unlock prices, level marks.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class MenuJobsTests
+{
+    const string Menu = "wait 2;click closeSign;";
+
+    // A player who agreed and created a company (the sign-in panel is open, not yet claimed).
+    static string NewPlayer(string company = "顺风客运", string more = "")
+    {
+        string save = Play.NewSave();
+        Play.Run(save, "click Agree;wait 2;type cmpNameInput " + company + ";type playerNameInput 老王;click CreateCMP;click enterGame;" + more);
+        return save;
+    }
+
+    // A rich player (the company-name cheat in MainUICtr) who bought cars 1-3: Guangzhou is open.
+    static string CarOwner() => NewPlayer("CHEAT_CODE_PLACEHOLDER", "click closeSign;click carChoose;" + string.Concat(Enumerable.Repeat("click carDown;click unlockCarBtn;", 3)) + "click exitToMainUI");
+
+    // A day passes: every date kept in the save moves back one day.
+    static void NextDay(string save) => File.WriteAllLines(save, File.ReadAllLines(save).Select(l =>
+    {
+        int i = l.IndexOf('=');
+        string v = Uri.UnescapeDataString(l[(i + 1)..]);
+        return v.Contains(':') && DateTime.TryParse(v, out var d) ? l[..(i + 1)] + Uri.EscapeDataString(d.AddDays(-1).ToString()) : l;
+    }));
+
+    // The lines of the last `show` that start with the path.
+    static string[] Shown(string output, string path) => output.Split('\n').Where(l => l.StartsWith(path)).ToArray();
+
+    [Fact]
+    public void Launch_ConsentAsksPermissions_LaterLaunchSkipsIt_DeclineQuits()
+    {
+        string save = Play.NewSave();
+        string first = Play.Run(save, "show;click Agree;wait 2");
+        Assert.Contains("Canvas/YSZC/text", first);
+        Assert.Contains("Canvas/The_lv: 当前版本1.0.0", first);
+        Assert.Contains("[Android] currentActivity.Login()", first);
+        Assert.Contains("permission android.permission.WRITE_EXTERNAL_STORAGE granted", first);
+        Assert.Contains("+ Canvas/CreateCmpPlane/form/title: 创建你的客运公司", first);
+        string later = Play.Run(save, "show;wait 2");
+        Assert.DoesNotContain("YSZC", later);
+        Assert.Contains("Canvas/LoadingView/text: 加载中...", later);
+        Assert.Contains("Application.Quit", Play.Run(Play.NewSave(), "click Decline"));
+    }
+
+    [Fact]
+    public void CompanyCreation_RefusesShortNames_KeepsNamesAndIcons()
+    {
+        string o = Play.Run(Play.NewSave(), "click Agree;wait 2;click CreateCMP;type cmpNameInput 顺;type playerNameInput 老王;release cmpNameInput;click CreateCMP;"
+            + "click cicon1;click Icon_3;click changIcon;click cicon2;type cmpNameInput 顺风客运;click CreateCMP;show");
+        Assert.Contains("+ Canvas/CreateCmpPlane/form/playerHint: 名字过短!", o);
+        Assert.Contains("+ Canvas/CreateCmpPlane/form/cmpHint: 名字过短!", o);
+        Assert.Contains("+ Canvas/IconPanel/title: 选择公司头像", o);
+        Assert.Contains("+ Canvas/IconPanel/title: 选择玩家头像", o);
+        Assert.Contains("Canvas/MainUI/playerName: 老王", o);
+        Assert.Contains("PrefabsClone/Bus_0/Logo/cmpName: 顺风客运", o);
+        Assert.Contains("Canvas/CreateCmpPlane/welcome/text: 公司创建成功!", o);
+    }
+
+    [Fact]
+    public void StartupPopups_SignInElseGiftElseLottery()
+    {
+        string save = NewPlayer();
+        Play.Run(save, "wait 2;click signIn");
+        Assert.Contains("Canvas/Gift/text", Play.Run(save, "wait 2;show;click edGet;wait 1"));
+        string third = Play.Run(save, "wait 2;show");
+        Assert.DoesNotContain("Canvas/Gift", third);
+        Assert.DoesNotContain("Canvas/Sign", third);
+        Assert.Contains("Canvas/Lottery/timesLabel/times: 5", third);
+    }
+
+    [Fact]
+    public void SignIn_SevenDaysOfRewards_ThenStartsOver()
+    {
+        string save = NewPlayer();
+        foreach (var reward in new[] { "金币+ 2000", "金币+ 3000", "钻石+ 10", "金币+ 5000", "钻石+ 10", "金币+ 10000", "钻石+ 30", "金币+ 2000" })
+        {
+            string o = Play.Run(save, "wait 2;click signIn;click signIn;show");
+            Assert.Contains("Canvas/Toast/msg: " + reward, o);
+            Assert.Contains("? no active Button named signIn", o);
+            Assert.Matches(@"Canvas/Sign/countdown: \d\d:\d\d:\d\d 后更新", o);
+            NextDay(save);
+        }
+    }
+
+    [Fact]
+    public void SignIn_DoubledByAd_OrToastWhenTheAdFails()
+    {
+        string save = NewPlayer();
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(save, "wait 2;click doubleSign;wait 1", ("AD_FAIL", "1")));
+        string o = Play.Run(save, "wait 2;click doubleSign;wait 1");
+        Assert.Contains("+ Canvas/Toast/msg: 金币+ 4000", o);
+        Assert.Contains("+ Canvas/TopBar/money_btn/num: 14000", o);
+    }
+
+    [Fact]
+    public void Lottery_FreeSpinThenAdSpins_UntilNoneLeft()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click lottery;click freeSpin;wait 3.5;click freeSpin;" + string.Concat(Enumerable.Repeat("click adSpin;wait 4;", 4)) + "click adSpin");
+        Assert.Contains("+ Canvas/Lottery/timesLabel/times: 4", o);
+        Assert.Contains("? freeSpin is not interactable", o);
+        Assert.Contains("+ Canvas/Lottery/timesLabel: 次数用尽，明日再来吧", o);
+        Assert.Contains("额外获得礼包:钻石+20", o);
+        Assert.Contains("? adSpin is not interactable", o);
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(NewPlayer(), Menu + "click lottery;click adSpin;wait 1", ("AD_FAIL", "1")));
+    }
+
+    [Fact]
+    public void Lottery_PrizesAreTheWheelsOnly()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click lottery;click freeSpin;wait 3.5;" + string.Concat(Enumerable.Repeat("click adSpin;wait 4;", 4)), ("SEED", "2"));
+        var prizes = Regex.Matches(o, @"Toast/msg: (\S+ \d+)").Select(m => m.Groups[1].Value).ToList();
+        Assert.NotEmpty(prizes);
+        Assert.All(prizes, p => Assert.Contains(p, new[] { "金币+ 1000", "金币+ 2000", "金币+ 3000", "钻石+ 10", "钻石+ 20", "钻石+ 30" }));
+    }
+
+    [Fact]
+    public void DailyGift_ByAd_OncePerDay()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click jl;click edGet;wait 1;click closeGift;click jl;click edGet");
+        Assert.Contains("+ Canvas/Toast/msg: 获得: 金币+  5000  钻石+  30", o);
+        Assert.Contains("+ Canvas/TopBar/diamond_btn/num: 130", o);
+        Assert.Contains("? edGet is not interactable", o);
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(NewPlayer(), Menu + "click jl;click edGet;wait 1", ("AD_FAIL", "1")));
+    }
+
+    [Fact]
+    public void CoinsPanel_FreeClaimOnce_AdClaimsUntilTheCountRunsOut_NewDayRestores()
+    {
+        string save = NewPlayer();
+        string o = Play.Run(save, Menu + "click money_btn;click getcoin;click getcoin;" + string.Concat(Enumerable.Repeat("click getadcoin;wait 0.5;", 5))
+            + "click closeCoins;click diamond_btn;click getdiamond;click getaddiamond;wait 0.5");
+        Assert.Contains("+ Canvas/GetCoins/Coins/coinsView/counts: 今日剩余领取次数：X4", o);
+        Assert.Contains("? getcoin is not interactable", o);
+        Assert.Contains("+ Canvas/GetCoins/Coins/coinsView/counts: 今日剩余领取次数：X0", o);
+        Assert.Contains("? getadcoin is not interactable", o);
+        Assert.Contains("+ Canvas/TopBar/money_btn/num: 55000", o);
+        Assert.Contains("+ Canvas/GetCoins/Coins/diamondsView/counts: 今日剩余领取次数：X3", o);
+        Assert.Contains("+ Canvas/TopBar/diamond_btn/num: 130", o);
+        NextDay(save);
+        Assert.Contains("Canvas/GetCoins/Coins/coinsView/counts: 今日剩余领取次数：X5", Play.Run(save, Menu + "click money_btn;show"));
+    }
+
+    [Fact]
+    public void CarChoice_TooPoorOpensTheWallet_BuysWithCoinsOrDiamonds_ExitKeepsAnOwnedCar()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click carChoose;click carDown;click unlockCarBtn;click getadcoin;wait 0.5;click closeCoins;click unlockCarBtn;"
+            + "click carDown;click unlockCarBtn;click closeCoins;click carDown;click exitToMainUI;show");
+        Assert.Contains("+ Canvas/CarChoose/unlockCarBtn/coin/price: 20000", o);
+        Assert.Contains("+ Canvas/GetCoins/Coins/coinsView/counts", o);
+        Assert.Contains("+ Canvas/TopBar/money_btn/num: 0", o);
+        Assert.Contains("+ Canvas/CarChoose/unlockCarBtn/diamond/price: 200", o);
+        Assert.Contains("+ Canvas/GetCoins/Coins/diamondsView/counts", o);
+        Assert.Contains("+ Canvas/CarChoose/unlockCarBtn/coin/price: 50000", o);
+        Assert.Contains("PrefabsClone/Bus_1/plateFront: 粤A·M3215", Shown(o, "PrefabsClone/Bus_1/plate"));
+        Assert.Empty(Shown(o, "PrefabsClone/Bus_3"));
+    }
+
+    [Fact]
+    public void Paint_PreviewBuyWithCoinsOrAd_KeptOnLeaving()
+    {
+        string save = NewPlayer();
+        string o = Play.Run(save, Menu + "click carChange;click colorpanel;click Color_3;click unlockBtn;click Color_2;click unlockBtn;wait 0.5;"
+            + "click tuanPanel;click Skin_1;click unlockBtn;click getadcoin;wait 0.5;click closeCoins;click unlockBtn;click Skin_3;click exitToMainUI");
+        Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/coin/price: 2000", o);
+        Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/ad: 看视频解锁", o);
+        Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/coin/price: 10000", o);
+        Assert.Contains("+ Canvas/GetCoins/Coins/coinsView/counts", o);
+        Assert.Contains("+ Canvas/TopBar/money_btn/num: 8000", o);
+        Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/coin/price: 12000", o);
+        string later = Play.Run(save, Menu + "click carChange;click tuanPanel;show;click colorpanel;show");
+        Assert.Contains("Canvas/PaintIn3D/skins/scroll/viewport/list/Skin_1/on: 使用中", later);
+        Assert.DoesNotContain("Skin_1/lock", later);
+        Assert.DoesNotContain("Color_2/lock", later);
+        Assert.DoesNotContain("Color_3/lock", later);
+        Assert.Contains("Color_4/lock", later);
+    }
+
+    [Fact]
+    public void UnlockPrices_SkinsByIndex_ColoursFlat_AdForEvenOnes()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click carChange;click tuanPanel;click Skin_1;show;click Skin_3;show;click Skin_5;show;click Skin_7;show;click Skin_2;show;click colorpanel;click Color_9;show");
+        var prices = Regex.Matches(o, @"\nCanvas/PaintIn3D/unlockBtn/(coin/price|ad): (\S+)").Select(m => m.Groups[2].Value);
+        Assert.Equal(new[] { "10000", "12000", "6000", "8000", "看视频解锁", "2000" }, prices);
+    }
+
+    [Fact]
+    public void Map_GuangzhouOpensWithFourCars_EachCityHasFourStarAndFourCarLimitedLevels_ResetByAd()
+    {
+        string save = CarOwner();
+        string o = Play.Run(save, Menu + "click type1;wait 1;show;toggle 2;show;toggle 3;show");
+        Assert.Matches(@"mapTime: 00:29:5\d 后更新关卡", o);
+        Assert.DoesNotContain("city2/lockMask", o);
+        Assert.Contains("Canvas/MapChoose/city3/lockMask: 拥有7辆车解锁", o);
+        foreach (var city in new[] { "Canvas/MapChoose/city1/", "Canvas/MapChoose/city2/", "Canvas/MapChoose/city3/" })
+        {
+            Assert.Equal(4, Shown(o, city).Count(l => l.EndsWith("/star: 星级关卡")));
+            Assert.Equal(4, Shown(o, city).Count(l => l.Contains("/limit: 车型限制: ")));
+        }
+        string reset = Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 2");
+        Assert.Matches(@"\+ Canvas/MapChoose/city1/lvInfos/load_\d+/info/name: 港城\d+路", reset.Substring(reset.IndexOf("clicked resetTime")));
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 1", ("AD_FAIL", "1")));
+    }
+
+    [Fact]
+    public void StartLevel_Plain_CarLimited_Star()
+    {
+        string save = CarOwner();
+        string map = Menu + "click type1;wait 1;toggle 2;";
+        var rows = Shown(Play.Run(save, map + "show"), "Canvas/MapChoose/city2/guangzhoulvInfos/").GroupBy(l => l.Split('/')[4]).ToList();
+        string Pick(bool star, bool limit, bool locked) => rows.First(g => g.Any(l => l.EndsWith("/star: 星级关卡")) == star && g.Any(l => l.Contains("/limit: ")) == limit && g.Any(l => l.Contains("/lock: ")) == locked).Key;
+
+        Assert.Contains("+ Canvas/Toast/msg: 请前往商城解锁当前关卡限制车型~", Play.Run(save, map + "click " + Pick(false, true, true)));
+        string limited = Play.Run(save, map + "click " + Pick(false, true, false) + ";wait 0.5");
+        Assert.Contains("+ Canvas/LoadView/text: 加载中...", limited);
+        Assert.Contains("[Umeng] event sj_start_XianDing_lv", limited);
+        string plain = Play.Run(save, map + "click " + Pick(false, false, false) + ";wait 0.5");
+        Assert.Matches(@"\[Umeng\] event sj_start_lv\d+", plain);
+
+        string star = map + "click " + Pick(true, false, false) + ";show;click startLevel;wait 0.5";
+        string withTicket = Play.Run(save, star);
+        Assert.Contains("Canvas/StarLevel/ticket: 使用星选券", withTicket);
+        Assert.Contains("[Umeng] event sj_start_star_lv", withTicket);
+        string noTicket = Play.Run(save, star, ("AD_FAIL", "1"));
+        Assert.Contains("Canvas/StarLevel/title: 星级关卡: 奖励翻倍", noTicket);
+        Assert.DoesNotContain("StarLevel/ticket", noTicket);
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", noTicket);
+        Assert.DoesNotContain("sj_start_star_lv", noTicket);
+    }
+
+    [Fact]
+    public void RedeemCode_Offline_SaysNetworkError()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click cdk;type cdkInput ABC123;click CDkbtn");
+        Assert.Contains("+ Canvas/Cdk/title: 输入兑换码", o);
+        Assert.Contains("+ Canvas/Toast/msg: 网络错误无法兑换", o);
+    }
+
+    [Fact]
+    public void PropShop_BuysWithDiamonds_TooPoorOpensTheDiamondPanel()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click shop;click porp_2;" + string.Concat(Enumerable.Repeat("click porp_5;", 5)));
+        Assert.Contains("+ Canvas/Shop/props/prop2/info/count: 3", o);
+        Assert.Contains("+ Canvas/TopBar/diamond_btn/num: 90", o);
+        Assert.Contains("+ Canvas/Shop/props/prop5/info/count: 5", o);
+        Assert.Contains("+ Canvas/TopBar/diamond_btn/num: 10", o);
+        Assert.Contains("+ Canvas/GetCoins/Coins/diamondsView/counts", o);
+    }
+
+    [Fact]
+    public void RestoreCondition_ByItemThenAd_RefusedWhenPerfect()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click restore");
+        Assert.Contains("+ Canvas/Toast/msg: 车辆状态完好，无需使用该物品", o);
+        string save = NewPlayer();
+        File.WriteAllLines(save, File.ReadAllLines(save).Select(l => l.StartsWith("tInfopercentage=") ? "tInfopercentage=40%2C50%2C60" : l));
+        string worn = Play.Run(save, Menu + "show;click restore;wait 1;click restore;wait 1");
+        Assert.Contains("Canvas/MainUI/carState/stats/车况/pct: 60%", worn);
+        Assert.Contains("+ Canvas/MainUI/carState/stats/车况/pct: 100%", worn);
+        Assert.Contains("+ Canvas/Toast/msg: 车辆状态已完全恢复", worn);
+        Assert.Contains("+ Canvas/MainUI/carState/restore/ad: 看视频恢复", worn);
+        Assert.Contains("[ABU] reward video played", worn);
+    }
+
+    [Fact]
+    public void Settings_SwitchesViewsSeatCamera_HandlingSlidersAndReset()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "click SettingPanel;click upCtr;click downCtr;click musicSwitch;click SoundSwitch;click peopleSound;toggle setbtn_1;select quality 0;click setbtn_4;"
+            + "click setbtn_2;slide suspension 0.3;slide sensitivity 22;click resetCarInfo;slide linearHelper 0.5;click reslast;click setbtn_3;click fpsCamSet;press seat_1;wait 0.5;release seat_1;click resetCma;click reslast;click ExitSetPanel");
+        Assert.DoesNotContain("Error", o);
+        Assert.DoesNotContain("? ", o);
+        Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/sensitivity/value: 22", o);
+        Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/sensitivity/value: 15", o);
+        Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/linearHelper/value: 0.5", o);
+    }
+
+    [Fact]
+    public void ShowCamera_Drag_Plates_ColourCircle_AssetLevelMenu()
+    {
+        string o = Play.Run(NewPlayer(), Menu + "drag ShowDrag 100 20;click carChange;click colorpanel;drag colorCircle 400 -50;click exitToMainUI;click LoadMainMenu;wait 1");
+        Assert.Contains("取色位置 (255.0, 0.0)", o);
+        Assert.Contains("+ RCC_AIO/progress/label: 加载中", o);
+        Assert.Contains("- RCC_AIO/progress/label", o);
+        Assert.Contains("> dragged ShowDrag by 100 20", o);
+        Assert.Contains("PrefabsClone/Bus_0/plateFront: 粤A·D1024", o);
+        Assert.Matches(@"PrefabsClone/Bus_0/busNo: \d{5}", o);
+    }
+}
