@@ -5,21 +5,13 @@ using Xunit;
 
 public class GapTests
 {
-    const string Map = "click type1;wait 1;click load_1;click nomalLeve;wait 1;click load_2;click nomalLeve;wait 2;";
     const string Boarded = "click ctngame;goto StopBay;wait 1;click Dashboard_2;wait 13;click Dashboard_2;";
-
-    static string NewPlayer()
-    {
-        string save = Play.NewSave();
-        Play.Run(save, "click Agree;wait 2;type cmpNameInput 顺风客运;type playerNameInput 老王;click CreateCMP;click enterGame");
-        return save;
-    }
 
     [Fact]
     public void SaveAndExit_NextLaunchResumesTheSameRowPlaceAndState_OrGivesItUp()
     {
-        string save = NewPlayer();
-        string first = Play.Run(save, "wait 2;click closeSign;" + Map + Boarded + "goto TollGate;wait 1;click Pause;click SaveAndExit;wait 2");
+        string save = Play.NewPlayer();
+        string first = Play.Run(save, "wait 2;click closeSign;" + Play.Map + Boarded + "goto TollGate;wait 1;click Pause;click SaveAndExit;wait 2");
         Assert.Contains("+ Canvas/LastScene/box/text: 继续上次的运营?", first);
         string copy = Play.NewSave();
         File.Copy(save, copy);
@@ -39,7 +31,7 @@ public class GapTests
     [Fact]
     public void SkipAnimation_BoardingPassengersWalkFaster()
     {
-        string o = Play.Run(NewPlayer(), "wait 2;click closeSign;" + Map + "click ctngame;goto StopBay;wait 1;click Dashboard_2;wait 1.5;click skipAni;wait 1");
+        string o = Play.Run(Play.NewPlayer(), "wait 2;click closeSign;" + Play.Map + "click ctngame;goto StopBay;wait 1;click Dashboard_2;wait 1.5;click skipAni;wait 1");
         Assert.Matches(@"> clicked skipAni\n(  .*\n)*> waited 1 s\n(  .*\n)*  - \S+/WaitPeople/People0", o);
     }
 }

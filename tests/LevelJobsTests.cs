@@ -7,8 +7,7 @@ using Xunit;
 
 public class LevelJobsTests
 {
-    // The first plain level of the map (normal mode if it is a star level, the next one if its car is locked).
-    const string Map = "click type1;wait 1;click load_1;click nomalLeve;wait 1;click load_2;click nomalLeve;wait 2;";
+    const string Map = Play.Map;
     const string Go = "click ctngame;goto StopBay;wait 1;click Dashboard_2;";
     const string Boarded = Go + "wait 13;click Dashboard_2;";
     const string Finish = "goto EndBay;wait 2;click Dashboard_2;wait 3;";

@@ -10,16 +10,8 @@ public class MenuJobsTests
 {
     const string Menu = "wait 2;click closeSign;";
 
-    // A player who agreed and created a company (the sign-in panel is open, not yet claimed).
-    static string NewPlayer(string company = "顺风客运", string more = "")
-    {
-        string save = Play.NewSave();
-        Play.Run(save, "click Agree;wait 2;type cmpNameInput " + company + ";type playerNameInput 老王;click CreateCMP;click enterGame;" + more);
-        return save;
-    }
-
     // A rich player (the company-name cheat in MainUICtr) who bought cars 1-3: Guangzhou is open.
-    static string CarOwner() => NewPlayer("CHEAT_CODE_PLACEHOLDER", "click closeSign;click carChoose;" + string.Concat(Enumerable.Repeat("click carDown;click unlockCarBtn;", 3)) + "click exitToMainUI");
+    static string CarOwner() => Play.NewPlayer("CHEAT_CODE_PLACEHOLDER", "click closeSign;click carChoose;" + string.Concat(Enumerable.Repeat("click carDown;click unlockCarBtn;", 3)) + "click exitToMainUI");
 
     // A day passes: every date kept in the save moves back one day.
     static void NextDay(string save) => File.WriteAllLines(save, File.ReadAllLines(save).Select(l =>
@@ -65,7 +57,7 @@ public class MenuJobsTests
     [Fact]
     public void StartupPopups_SignInElseGiftElseLottery()
     {
-        string save = NewPlayer();
+        string save = Play.NewPlayer();
         Play.Run(save, "wait 2;click signIn");
         Assert.Contains("Canvas/Gift/text", Play.Run(save, "wait 2;show;click edGet;wait 1"));
         string third = Play.Run(save, "wait 2;show");
@@ -77,7 +69,7 @@ public class MenuJobsTests
     [Fact]
     public void SignIn_SevenDaysOfRewards_ThenStartsOver()
     {
-        string save = NewPlayer();
+        string save = Play.NewPlayer();
         foreach (var reward in new[] { "金币+ 2000", "金币+ 3000", "钻石+ 10", "金币+ 5000", "钻石+ 10", "金币+ 10000", "钻石+ 30", "金币+ 2000" })
         {
             string o = Play.Run(save, "wait 2;click signIn;click signIn;show");
@@ -91,7 +83,7 @@ public class MenuJobsTests
     [Fact]
     public void SignIn_DoubledByAd_OrToastWhenTheAdFails()
     {
-        string save = NewPlayer();
+        string save = Play.NewPlayer();
         Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(save, "wait 2;click doubleSign;wait 1", ("AD_FAIL", "1")));
         string o = Play.Run(save, "wait 2;click doubleSign;wait 1");
         Assert.Contains("+ Canvas/Toast/msg: 金币+ 4000", o);
@@ -101,19 +93,19 @@ public class MenuJobsTests
     [Fact]
     public void Lottery_FreeSpinThenAdSpins_UntilNoneLeft()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click lottery;click freeSpin;wait 3.5;click freeSpin;" + string.Concat(Enumerable.Repeat("click adSpin;wait 4;", 4)) + "click adSpin");
+        string o = Play.Run(Play.NewPlayer(), Menu + "click lottery;click freeSpin;wait 3.5;click freeSpin;" + string.Concat(Enumerable.Repeat("click adSpin;wait 4;", 4)) + "click adSpin");
         Assert.Contains("+ Canvas/Lottery/timesLabel/times: 4", o);
         Assert.Contains("? freeSpin is not interactable", o);
         Assert.Contains("+ Canvas/Lottery/timesLabel: 次数用尽，明日再来吧", o);
         Assert.Contains("额外获得礼包:钻石+20", o);
         Assert.Contains("? adSpin is not interactable", o);
-        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(NewPlayer(), Menu + "click lottery;click adSpin;wait 1", ("AD_FAIL", "1")));
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(Play.NewPlayer(), Menu + "click lottery;click adSpin;wait 1", ("AD_FAIL", "1")));
     }
 
     [Fact]
     public void Lottery_PrizesAreTheWheelsOnly()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click lottery;click freeSpin;wait 3.5;" + string.Concat(Enumerable.Repeat("click adSpin;wait 4;", 4)), ("SEED", "2"));
+        string o = Play.Run(Play.NewPlayer(), Menu + "click lottery;click freeSpin;wait 3.5;" + string.Concat(Enumerable.Repeat("click adSpin;wait 4;", 4)), ("SEED", "2"));
         var prizes = Regex.Matches(o, @"Toast/msg: (\S+ \d+)").Select(m => m.Groups[1].Value).ToList();
         Assert.NotEmpty(prizes);
         Assert.All(prizes, p => Assert.Contains(p, new[] { "金币+ 1000", "金币+ 2000", "金币+ 3000", "钻石+ 10", "钻石+ 20", "钻石+ 30" }));
@@ -122,17 +114,17 @@ public class MenuJobsTests
     [Fact]
     public void DailyGift_ByAd_OncePerDay()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click jl;click edGet;wait 1;click closeGift;click jl;click edGet");
+        string o = Play.Run(Play.NewPlayer(), Menu + "click jl;click edGet;wait 1;click closeGift;click jl;click edGet");
         Assert.Contains("+ Canvas/Toast/msg: 获得: 金币+  5000  钻石+  30", o);
         Assert.Contains("+ Canvas/TopBar/diamond_btn/num: 130", o);
         Assert.Contains("? edGet is not interactable", o);
-        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(NewPlayer(), Menu + "click jl;click edGet;wait 1", ("AD_FAIL", "1")));
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(Play.NewPlayer(), Menu + "click jl;click edGet;wait 1", ("AD_FAIL", "1")));
     }
 
     [Fact]
     public void CoinsPanel_FreeClaimOnce_AdClaimsUntilTheCountRunsOut_NewDayRestores()
     {
-        string save = NewPlayer();
+        string save = Play.NewPlayer();
         string o = Play.Run(save, Menu + "click money_btn;click getcoin;click getcoin;" + string.Concat(Enumerable.Repeat("click getadcoin;wait 0.5;", 5))
             + "click closeCoins;click diamond_btn;click getdiamond;click getaddiamond;wait 0.5");
         Assert.Contains("+ Canvas/GetCoins/Coins/coinsView/counts: 今日剩余领取次数：X4", o);
@@ -149,7 +141,7 @@ public class MenuJobsTests
     [Fact]
     public void CarChoice_TooPoorOpensTheWallet_BuysWithCoinsOrDiamonds_ExitKeepsAnOwnedCar()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click carChoose;click carDown;click unlockCarBtn;click getadcoin;wait 0.5;click closeCoins;click unlockCarBtn;"
+        string o = Play.Run(Play.NewPlayer(), Menu + "click carChoose;click carDown;click unlockCarBtn;click getadcoin;wait 0.5;click closeCoins;click unlockCarBtn;"
             + "click carDown;click unlockCarBtn;click closeCoins;click carDown;click exitToMainUI;show");
         Assert.Contains("+ Canvas/CarChoose/unlockCarBtn/coin/price: 20000", o);
         Assert.Contains("+ Canvas/GetCoins/Coins/coinsView/counts", o);
@@ -164,7 +156,7 @@ public class MenuJobsTests
     [Fact]
     public void Paint_PreviewBuyWithCoinsOrAd_KeptOnLeaving()
     {
-        string save = NewPlayer();
+        string save = Play.NewPlayer();
         string o = Play.Run(save, Menu + "click carChange;click colorpanel;click Color_3;click unlockBtn;click Color_2;click unlockBtn;wait 0.5;"
             + "click tuanPanel;click Skin_1;click unlockBtn;click getadcoin;wait 0.5;click closeCoins;click unlockBtn;click Skin_3;click exitToMainUI");
         Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/coin/price: 2000", o);
@@ -184,7 +176,7 @@ public class MenuJobsTests
     [Fact]
     public void UnlockPrices_SkinsByIndex_ColoursFlat_AdForEvenOnes()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click carChange;click tuanPanel;click Skin_1;show;click Skin_3;show;click Skin_5;show;click Skin_7;show;click Skin_2;show;click colorpanel;click Color_9;show");
+        string o = Play.Run(Play.NewPlayer(), Menu + "click carChange;click tuanPanel;click Skin_1;show;click Skin_3;show;click Skin_5;show;click Skin_7;show;click Skin_2;show;click colorpanel;click Color_9;show");
         var prices = Regex.Matches(o, @"\nCanvas/PaintIn3D/unlockBtn/(coin/price|ad): (\S+)").Select(m => m.Groups[2].Value);
         Assert.Equal(new[] { "10000", "12000", "6000", "8000", "看视频解锁", "2000" }, prices);
     }
@@ -236,7 +228,7 @@ public class MenuJobsTests
     [Fact]
     public void RedeemCode_Offline_SaysNetworkError()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click cdk;type cdkInput ABC123;click CDkbtn");
+        string o = Play.Run(Play.NewPlayer(), Menu + "click cdk;type cdkInput ABC123;click CDkbtn");
         Assert.Contains("+ Canvas/Cdk/title: 输入兑换码", o);
         Assert.Contains("+ Canvas/Toast/msg: 网络错误无法兑换", o);
     }
@@ -244,7 +236,7 @@ public class MenuJobsTests
     [Fact]
     public void PropShop_BuysWithDiamonds_TooPoorOpensTheDiamondPanel()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click shop;click porp_2;" + string.Concat(Enumerable.Repeat("click porp_5;", 5)));
+        string o = Play.Run(Play.NewPlayer(), Menu + "click shop;click porp_2;" + string.Concat(Enumerable.Repeat("click porp_5;", 5)));
         Assert.Contains("+ Canvas/Shop/props/prop2/info/count: 3", o);
         Assert.Contains("+ Canvas/TopBar/diamond_btn/num: 90", o);
         Assert.Contains("+ Canvas/Shop/props/prop5/info/count: 5", o);
@@ -255,9 +247,9 @@ public class MenuJobsTests
     [Fact]
     public void RestoreCondition_ByItemThenAd_RefusedWhenPerfect()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click restore");
+        string o = Play.Run(Play.NewPlayer(), Menu + "click restore");
         Assert.Contains("+ Canvas/Toast/msg: 车辆状态完好，无需使用该物品", o);
-        string save = NewPlayer();
+        string save = Play.NewPlayer();
         File.WriteAllLines(save, File.ReadAllLines(save).Select(l => l.StartsWith("tInfopercentage=") ? "tInfopercentage=40%2C50%2C60" : l));
         string worn = Play.Run(save, Menu + "show;click restore;wait 1;click restore;wait 1");
         Assert.Contains("Canvas/MainUI/carState/stats/车况/pct: 60%", worn);
@@ -270,7 +262,7 @@ public class MenuJobsTests
     [Fact]
     public void Settings_SwitchesViewsSeatCamera_HandlingSlidersAndReset()
     {
-        string o = Play.Run(NewPlayer(), Menu + "click SettingPanel;click upCtr;click downCtr;click musicSwitch;click SoundSwitch;click peopleSound;toggle setbtn_1;select quality 0;click setbtn_4;"
+        string o = Play.Run(Play.NewPlayer(), Menu + "click SettingPanel;click upCtr;click downCtr;click musicSwitch;click SoundSwitch;click peopleSound;toggle setbtn_1;select quality 0;click setbtn_4;"
             + "click setbtn_2;slide suspension 0.3;slide sensitivity 22;click resetCarInfo;slide linearHelper 0.5;click reslast;click setbtn_3;click fpsCamSet;press seat_1;wait 0.5;release seat_1;click resetCma;click reslast;click ExitSetPanel");
         Assert.DoesNotContain("Error", o);
         Assert.DoesNotContain("? ", o);
@@ -282,7 +274,7 @@ public class MenuJobsTests
     [Fact]
     public void ShowCamera_Drag_Plates_ColourCircle_AssetLevelMenu()
     {
-        string o = Play.Run(NewPlayer(), Menu + "drag ShowDrag 100 20;click carChange;click colorpanel;drag colorCircle 400 -50;click exitToMainUI;click LoadMainMenu;wait 1");
+        string o = Play.Run(Play.NewPlayer(), Menu + "drag ShowDrag 100 20;click carChange;click colorpanel;drag colorCircle 400 -50;click exitToMainUI;click LoadMainMenu;wait 1");
         Assert.Contains("取色位置 (255.0, 0.0)", o);
         Assert.Contains("+ RCC_AIO/progress/label: 加载中", o);
         Assert.Contains("- RCC_AIO/progress/label", o);

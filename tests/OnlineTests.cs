@@ -6,21 +6,14 @@ public class OnlineTests
 {
     static readonly (string, string) Online = ("ONLINE", "1");
 
-    static string NewPlayer()
-    {
-        string save = Play.NewSave();
-        Play.Run(save, "click Agree;wait 2;type cmpNameInput 顺风客运;type playerNameInput 老王;click CreateCMP;click enterGame");
-        return save;
-    }
-
     [Fact]
     public void Launch_BuildsTheMapFromTheServedCounts()
     {
-        string o = Play.Run(NewPlayer(), "wait 2;click closeSign;click type1;wait 1;show", Online);
+        string o = Play.Run(Play.NewPlayer(), "wait 2;click closeSign;click type1;wait 1;show", Online);
         Assert.Contains("Canvas/MapChoose/city1/lvInfos/load_10/info/name", o);
         Assert.DoesNotContain("Canvas/MapChoose/city1/lvInfos/load_11/", o);
         Assert.DoesNotContain("发现新版本", o);
-        string offline = Play.Run(NewPlayer(), "wait 2;click closeSign;click type1;wait 1;show");
+        string offline = Play.Run(Play.NewPlayer(), "wait 2;click closeSign;click type1;wait 1;show");
         Assert.Contains("Canvas/MapChoose/city1/lvInfos/load_16/info/name", offline);
     }
 
@@ -29,14 +22,14 @@ public class OnlineTests
     {
         string config = Path.GetTempFileName();
         File.WriteAllText(config, File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "config.json")).Replace("\"1.0.0\"", "\"1.1.0\""));
-        string o = Play.Run(NewPlayer(), "wait 2;show", Online, ("CONFIG_FILE", config));
+        string o = Play.Run(Play.NewPlayer(), "wait 2;show", Online, ("CONFIG_FILE", config));
         Assert.Contains("Canvas/UpdateGmPanel/text: 发现新版本,请前往更新", o);
     }
 
     [Fact]
     public void RedeemCode_PaysOnce_RefusesWrongAndUsedCodes()
     {
-        string o = Play.Run(NewPlayer(), "wait 2;click closeSign;click cdk;type cdkInput WRONG;click CDkbtn;"
+        string o = Play.Run(Play.NewPlayer(), "wait 2;click closeSign;click cdk;type cdkInput WRONG;click CDkbtn;"
             + "type cdkInput BUS2026;click CDkbtn;wait 1;click CDkbtn", Online);
         Assert.Contains("+ Canvas/Toast/msg: 兑换码错误", o);
         Assert.Contains("+ Canvas/Toast/msg: 兑换成功! 金币: 3000  钻石: 100", o);

@@ -10,6 +10,18 @@ public static class Play
     // A fresh saved-data file for one player.
     public static string NewSave() => Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N") + ".txt");
 
+    // A player who agreed and created a company (the sign-in panel is open, not yet claimed).
+    public static string NewPlayer(string company = "顺风客运", string more = "")
+    {
+        string save = NewSave();
+        Run(save, "click Agree;wait 2;type cmpNameInput " + company + ";type playerNameInput 老王;click CreateCMP;click enterGame;" + more);
+        return save;
+    }
+
+    // From the main menu into the map's first plain level (normal mode if it is a star level, the
+    // next one if its car is locked).
+    public const string Map = "click type1;wait 1;click load_1;click nomalLeve;wait 1;click load_2;click nomalLeve;wait 2;";
+
     public static string Run(string save, string commands, params (string key, string value)[] env)
     {
         var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
