@@ -8,7 +8,8 @@ using System.IO;
 public static class Play
 {
     // A fresh saved-data file for one player.
-    public static string NewSave() => Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N") + ".txt");
+    public static string NewSave() =>
+        Path.Combine(Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "saves")).FullName, Guid.NewGuid().ToString("N") + ".txt");
 
     // A player who agreed and created a company (the sign-in panel is open, not yet claimed).
     public static string NewPlayer(string company = "顺风客运", string more = "")
