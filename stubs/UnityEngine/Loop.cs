@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -15,9 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1;
     }
 
@@ -58,7 +54,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         internal static bool building;
-        internal static Scene active;
 
         internal static void Register(GameObject go) => objects.Add(go);
         internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.destroyed && !g.transform.root.gameObject.prefab).ToList();
@@ -121,9 +116,7 @@ namespace UnityEngine
         {
             Time.unscaledDeltaTime = EngineHost.frameLength;
             Time.deltaTime = EngineHost.frameLength * Time.timeScale;
-            Time.unscaledTime += Time.unscaledDeltaTime;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             foreach (var op in loads.ToList()) op.Tick();
             foreach (var b in Behaviours()) if (!b.started && b.onEnabled) { b.started = true; Send(b, "Start"); }
             Physics.Step();
@@ -220,7 +213,6 @@ namespace UnityEngine
             var (path, build) = EngineHost.scenes[buildIndex];
             foreach (var go in objects.Where(g => g.transform.parent == null && !g.keep && !g.prefab && !g.destroyed).ToList())
                 Destroy(go);
-            active = new Scene(path, buildIndex);
             int first = objects.Count;
             building = true;
             try { build(buildIndex); } finally { building = false; }
@@ -250,17 +242,8 @@ namespace UnityEngine
 
     namespace SceneManagement
     {
-        public struct Scene
-        {
-            public string path { get; }
-            public int buildIndex { get; }
-            public string name => System.IO.Path.GetFileNameWithoutExtension(path);
-            internal Scene(string path, int buildIndex) { this.path = path; this.buildIndex = buildIndex; }
-        }
-
         public static class SceneManager
         {
-            public static Scene GetActiveScene() => Engine.active;
             public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
             {
                 var op = new AsyncOperation { buildIndex = sceneBuildIndex };

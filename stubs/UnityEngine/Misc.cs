@@ -11,7 +11,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine
         // Reachable only when CONFIG_HOST points the config URLs at a server on this machine.
         public static NetworkReachability internetReachability =>
             string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CONFIG_HOST")) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string version = "1.0";
         public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
     }
 
@@ -53,7 +51,6 @@ namespace UnityEngine
         static void Set(string key, string value) { Data[key] = value; Save(); }
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
@@ -83,7 +80,6 @@ namespace UnityEngine
         public static AnisotropicFiltering anisotropicFiltering;
         public static int level { get; private set; } = 2;
         public static void SetQualityLevel(int index) => level = index;
-        public static int GetQualityLevel() => level;
     }
 
     public static class LayerMask
@@ -110,7 +106,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool mute, loop;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
@@ -143,7 +138,6 @@ namespace UnityEngine
         public int positionCount;
         public Vector3[] positions = new Vector3[0];
         public void SetPositions(Vector3[] p) { positions = p.Take(positionCount).ToArray(); }
-        public void SetPosition(int i, Vector3 p) { if (i < positions.Length) positions[i] = p; }
     }
     public class TextMesh : Component
     {

@@ -38,7 +38,6 @@ namespace UnityEngine
             t.rotation = rotation;
             return copy;
         }
-        public static T FindObjectOfType<T>() where T : Object => Engine.LiveObjects().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -85,12 +84,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            transform.Walk().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-        public bool CompareTag(string t) => tag == t;
-        public static GameObject Find(string name) =>
-            Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -103,14 +96,11 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
             return default;
         }
-        public bool CompareTag(string t) => go.tag == t;
     }
 
     public class Transform : Component, IEnumerable
@@ -143,15 +133,12 @@ namespace UnityEngine
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
         public void SetSiblingIndex(int i)
         {
             if (_parent == null) return;
             _parent.children.Remove(this);
             _parent.children.Insert(Math.Clamp(i, 0, _parent.children.Count), this);
         }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public Transform Find(string path)
         {
             Transform t = this;
@@ -173,7 +160,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(localRotation) * ((_parent == null ? p : _parent.InverseTransformPoint(p)) - localPosition);
             return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 position
         {
             get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
@@ -192,7 +178,6 @@ namespace UnityEngine
         public Matrix4x4 localToWorldMatrix => default;
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 p) => rotation = Quaternion.LookRotation(p - position);
-        public void Translate(Vector3 d) => position += rotation * d;
         public void Rotate(Vector3 e) => localRotation = localRotation * Quaternion.Euler(e);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
     }
@@ -201,14 +186,12 @@ namespace UnityEngine
     {
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 
     public class Behaviour : Component
     {
         [NonSerialized] bool _enabled = true;
         public bool enabled { get => _enabled; set { if (_enabled == value) return; _enabled = value; Engine.Refresh(go); } }
-        public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -245,15 +228,10 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
     [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string item) { } }
 }

@@ -27,14 +27,13 @@ namespace UnityEngine
 
     public class WheelCollider : Collider
     {
-        public float suspensionDistance = 0.3f, radius = 0.5f, steerAngle, motorTorque, brakeTorque;
+        public float suspensionDistance = 0.3f;
     }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public bool isKinematic;
-        public float mass = 1;
     }
 
     public class Collision

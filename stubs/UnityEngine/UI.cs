@@ -59,7 +59,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; } = new EventSystem();
         public GameObject currentSelectedGameObject { get; set; }
-        public void SetSelectedGameObject(GameObject go) => currentSelectedGameObject = go;
     }
 }
 
@@ -81,7 +80,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -95,11 +93,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public float fillAmount = 1;
-    }
-
-    public class RawImage : Graphic
-    {
-        public Texture texture;
     }
 
     public class Selectable : Behaviour
@@ -118,14 +111,13 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue, maxValue = 1;
-        public bool wholeNumbers;
         [SerializeField] float m_Value;
         public float value
         {
             get => m_Value;
             set
             {
-                float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float v = Mathf.Clamp(value, minValue, maxValue);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
@@ -170,7 +162,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : Behaviour
     {
-        public bool allowSwitchOff;
         internal IEnumerable<Toggle> Toggles() => Engine.LiveObjects().SelectMany(g => g.GetComponents<Toggle>()).Where(t => t.group == this);
         public IEnumerable<Toggle> ActiveToggles() => Toggles().Where(t => t.isOn && t.gameObject.activeInHierarchy).ToList();
     }
