@@ -14,10 +14,5 @@ namespace Umeng
         {
             Debug.Log("[Umeng] event " + eventId);
         }
-
-        public static void Event(string eventId, string label)
-        {
-            Debug.Log("[Umeng] event " + eventId + " " + label);
-        }
     }
 }
