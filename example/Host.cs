@@ -103,8 +103,7 @@ public static class Host
                 Find<Text>(name).text = arg;
                 return "typed " + arg + " into " + name;
             case "slide":
-                var s = Live().Where(g => g.activeInHierarchy && g.name == name).Select(g => (Component)g.GetComponent<Slider>() ?? g.GetComponent<Scrollbar>()).FirstOrDefault(c => c != null)
-                    ?? throw new ArgumentException("no active slider named " + name);
+                var s = Find<Selectable>(name);
                 if (s is Slider sl) sl.value = F(arg); else ((Scrollbar)s).value = F(arg);
                 return "slid " + name + " to " + arg;
             case "toggle":
@@ -116,8 +115,9 @@ public static class Host
                 Find<Dropdown>(name).value = int.Parse(arg);
                 return "selected " + arg + " in " + name;
             case "press":
-                EventSystem.current.currentSelectedGameObject = Find<Transform>(name).gameObject;
-                foreach (var h in Find<Transform>(name).GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData { position = Input.mousePosition });
+                var pressed = Find<Transform>(name);
+                EventSystem.current.currentSelectedGameObject = pressed.gameObject;
+                foreach (var h in pressed.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData { position = Input.mousePosition });
                 return "pressed " + name;
             case "release":
                 foreach (var h in Find<Transform>(name).GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData { position = Input.mousePosition });
