@@ -526,9 +526,9 @@ public class MainUICtr : MonoBehaviour {
             // levelArr holds scene-based values, and subtracting the city's first value gives the
             // row. For example, Shanghai 30 - 28 = row 2.
             int cutnumber = levelArr[i] - startNumber;
-            for (int j = 0; j < int.Parse(infos[cutnumber, 0]); j++)
+            for (int j = 0; j < infoView.GetChild(i).GetChild(1).childCount; j++)
             {
-                infoView.GetChild(i).GetChild(1).GetChild(j).GetChild(0).gameObject.SetActive(true);
+                infoView.GetChild(i).GetChild(1).GetChild(j).GetChild(0).gameObject.SetActive(j < int.Parse(infos[cutnumber, 0]));
             }
             infoView.GetChild(i).GetChild(2).GetChild(0).GetComponent<Text>().text = infos[cutnumber, 7];
             infoView.GetChild(i).GetChild(2).GetChild(2).GetComponent<Text>().text = infos[cutnumber, 1];
@@ -537,13 +537,14 @@ public class MainUICtr : MonoBehaviour {
             infoView.GetChild(i).GetChild(2).GetChild(6).GetComponent<Text>().text = "+ " + infos[cutnumber, 4];
             infoView.GetChild(i).GetChild(2).GetChild(7).GetComponent<Text>().text = "+ " + infos[cutnumber, 5];
             infoView.GetChild(i).GetComponent<Image>().sprite = levelBimg[int.Parse(infos[cutnumber, 8])];
+            infoView.GetChild(i).GetChild(2).GetChild(6).GetChild(0).gameObject.SetActive(false);
+            infoView.GetChild(i).GetChild(2).GetChild(6).GetChild(1).gameObject.SetActive(false);
             if (infos[cutnumber, 10] == "1")
             {
                 infoView.GetChild(i).GetChild(3).gameObject.SetActive(true);
-                infoView.GetChild(i).GetChild(2).GetChild(6).GetChild(0).gameObject.SetActive(false);
-                infoView.GetChild(i).GetChild(2).GetChild(6).GetChild(1).gameObject.SetActive(false);
                 // Star bonus by starType: 0 doubles column 4 (150 becomes 300) and shows the first
-                // icon. 1 shows a flat 10 and 2 or 3 a flat 20, each with the second icon.
+                // icon. 1, 2 and 3 show a flat 10, 20 and 30, each with the second icon, as
+                // Game_Manager pays them.
                 switch (GameTempDate.starType)
                 {
                     case 0:
@@ -559,7 +560,7 @@ public class MainUICtr : MonoBehaviour {
                         infoView.GetChild(i).GetChild(2).GetChild(6).GetChild(1).gameObject.SetActive(true);
                         break;
                     case 3:
-                        infoView.GetChild(i).GetChild(2).GetChild(6).GetComponent<Text>().text = "+ " + (20).ToString();
+                        infoView.GetChild(i).GetChild(2).GetChild(6).GetComponent<Text>().text = "+ " + (30).ToString();
                         infoView.GetChild(i).GetChild(2).GetChild(6).GetChild(1).gameObject.SetActive(true);
                         break;
                 }

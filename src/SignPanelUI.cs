@@ -29,9 +29,9 @@ public class SignPanelUI : MonoBehaviour
 
     private void OnEnable()
     {
-        int checkDays = signNum;
 
         signNum = PlayerPrefs.GetInt(SignNumPrefs, 0);//没有存放signNum 就返回值0
+        int checkDays = signNum;
         today = DateTime.Now;
         // With no stored date, MinValue counts as never claimed, so the first opening allows a
         // claim.

@@ -6,9 +6,6 @@ public class startInfoUpdate : MonoBehaviour
     public Transform realinfobtn;
 
     public Transform cartinfo;
-    /// <summary>
-    /// isMaxState checks this copy taken in Start, not the live values.
-    /// </summary>
     private float[] initAtts = new float[3];
 
     // Start is called before the first frame update
@@ -80,7 +77,7 @@ public class startInfoUpdate : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            if (initAtts[i] !=100)
+            if (GameTempDate.tInfopercentage[i] !=100)
             {
                 return false;
             }
@@ -95,8 +92,7 @@ public class startInfoUpdate : MonoBehaviour
             GameTempDate.tInfopercentage[i] = 100;
         }
         UpdateBtn();
-        // In the main menu there is no level to refresh.
-        if (Game_Manager.Instance) Game_Manager.Instance.ResetTinfo();
+        Game_Manager.Instance.ResetTinfo();
         GameTempDate.ShowToast("车辆状态已完全恢复");
     }
 }
