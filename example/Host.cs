@@ -50,6 +50,10 @@ public static class Host
         return hit ?? throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
     }
 
+    // An active overlay drawn after the control or one of its parents stops the tap.
+    static bool Covered(Transform t) => t.parent != null
+        && (t.parent.Cast<Transform>().SkipWhile(c => c != t).Any(c => c.gameObject.activeSelf && c.GetComponent<Overlay>() != null) || Covered(t.parent));
+
     // Every active text and label on screen, with its path.
     public static Dictionary<string, string> Screen()
     {
@@ -96,6 +100,7 @@ public static class Host
             case "click":
                 var b = Find<Button>(name);
                 if (!b.interactable || !b.enabled) throw new ArgumentException(name + " is not interactable");
+                if (Covered(b.transform)) throw new ArgumentException(name + " is under an overlay");
                 EventSystem.current.currentSelectedGameObject = b.gameObject;
                 b.onClick.Invoke();
                 return "clicked " + name;
@@ -144,3 +149,6 @@ public static class Host
         throw new ArgumentException("unknown command " + w[0]);
     }
 }
+
+// A full-screen overlay (a locked city's mask): on a screen it stops taps on what lies beneath it.
+public class Overlay : MonoBehaviour { }

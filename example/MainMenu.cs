@@ -49,18 +49,6 @@ public static class MainMenu
         B.Pointer(drag, scc.MouseDown, scc.MouseUp, scc.MouseDrag);
         B.Pointer(drag, m.MoudeDown, m.MoudeUp);
         Btn("ExitGame", mt, m.gameObject.AddComponent<UI_Button>().ClickBottom);
-        var st = B.Add<startInfoUpdate>("carState", mt);
-        st.realinfobtn = Btn("restore", st.transform, st.click).transform;
-        B.Txt("num", B.T("item", st.realinfobtn));
-        B.Txt("ad", st.realinfobtn, "看视频恢复");
-        st.cartinfo = B.T("stats", st.transform);
-        foreach (var s in new[] { "油量", "体力", "车况" })
-        {
-            var row = B.T(s, st.cartinfo);
-            B.T("icon", row);
-            B.Add<Scrollbar>("bar", row);
-            B.Txt("pct", row);
-        }
 
         // Company creation (form, then welcome) and the icon choice.
         m.CreateCmpPlane = Panel("CreateCmpPlane");
@@ -97,6 +85,7 @@ public static class MainMenu
             lists[k] = B.T(new[] { "lvInfos", "guangzhoulvInfos", "shanghailvInfos" }[k], city.transform);
             Entry(lists[k], click);
             masks[k] = B.Txt("lockMask", city.transform, locks[k]).gameObject;
+            if (k > 0) masks[k].AddComponent<Overlay>();
             var tg = B.Add<Toggle>(k + 1 + "", mp);
             B.Txt("label", tg.transform, cities[k]);
             tg.group = m.toggleGroup;
@@ -152,10 +141,12 @@ public static class MainMenu
         Diy("Skin_0", m.SkinPanel);
         Diy("Color_0", m.tyBtn.transform).color = m.busSkincolor[0];
         // The painting asset that reads the picked spot is not here; the host prints it.
-        B.Add<ColorCircle>("colorCircle", m.tyBtn.transform).getPos += p => Debug.Log("取色位置 " + p);
+        var circle = B.Add<ColorCircle>("colorCircle", m.tyBtn.transform);
+        circle.getPos += p => Debug.Log("取色位置 " + p);
+        circle.gameObject.AddComponent<Button>().onClick.AddListener(circle.setShowColor);
         var unlock = Btn("unlockBtn", pt, click);
         m.unlockBtn = unlock.gameObject;
-        B.Txt("price", B.T("coin", unlock.transform), "2000");
+        B.Txt("price", B.T("coin", unlock.transform));
         B.Txt("ad", unlock.transform, "看视频解锁");
         m.unlockBtn.SetActive(false);
 
@@ -231,13 +222,43 @@ public static class MainMenu
         Close(cdk);
         Btn("cdk", mt, () => cdk.SetActive(true));
 
-        // Settings: control type and sounds, quality, handling sliders, seat camera.
-        var setRoot = Panel("Settings");
+        Settings(ui, mt, m.Sounds, seatCam, m.MainUI);
+
+        // Other panels: last run, update, loading, toast.
+        m.LastScene = Panel("LastScene");
+        var box = B.T("box", m.LastScene.transform);
+        B.Txt("text", box, "继续上次的运营?");
+        Btn("giveUPlastScene", box, click);
+        Btn("loadPlastScene", box, click);
+        m.UpdateGmPanel = Panel("UpdateGmPanel");
+        B.Txt("text", m.UpdateGmPanel.transform, "发现新版本,请前往更新");
+        Close(m.UpdateGmPanel);
+        m.LoadView = Panel("LoadView");
+        B.Txt("text", m.LoadView.transform, "加载中...");
+        m.Toast = B.Txt("msg", Panel("Toast").transform);
+
+        // The vehicle asset's level menu: a level load with its progress bar.
+        var aio = B.Add<RCC_AIO>("RCC_AIO");
+        aio.levels = B.Go("levels", aio.transform);
+        aio.back = B.Go("back", aio.transform, false);
+        aio.slider = B.Add<Slider>("progress", aio.transform, false);
+        B.Txt("label", aio.slider.transform, "加载中");
+        // The menu scene keeps no PrefabsClone across its reload, as Game_Manager's return does.
+        B.Btn("LoadMainMenu", aio.levels.transform, () => PrefabsClone.Instance.DestroySelf()).onClick.AddListener(() => aio.LoadLevel("Scenes/MainUIScene"));
+        B.Btn("Quit", aio.levels.transform, aio.Quit);
+        B.Btn("levelsMenu", aio.transform, () => aio.ToggleMenu(aio.levels));
+    }
+
+    // Settings: control type and sounds, quality, handling sliders, seat camera; the same panel in
+    // the menu and in a level, opened by a SettingPanel button under buttons, closing back to main.
+    public static void Settings(Transform ui, Transform buttons, AudioSource[] sounds, Transform cameraParent, GameObject main)
+    {
+        var setRoot = B.Go("Settings", ui, false);
         var set = setRoot.AddComponent<SettingPanelCrt>();
         UnityAction sc = set.A_ClickBottom;
         var sp0 = B.T("setPanel", setRoot.transform, false);
-        set.Sounds = m.Sounds;
-        set.cameraParent = seatCam;
+        set.Sounds = sounds;
+        set.cameraParent = cameraParent;
         set.SetImg = B.Many(6, i => B.Sprite("setting" + i));
         var tabs = B.T("tabs", sp0);
         set.leftBtn = tabs.gameObject;
@@ -248,7 +269,7 @@ public static class MainMenu
             var t = B.Add<Toggle>("setbtn_" + k, tabs);
             t.group = tabGroup;
             t.isOn = k == 0;
-            t.onValueChanged.AddListener(on => sc());
+            t.onValueChanged.AddListener(set.Value);
         }
         Btn("ExitSetPanel", sp0, sc);
         var v0 = B.T("ctrlView", sp0);
@@ -258,7 +279,7 @@ public static class MainMenu
         var v1 = B.T("qualityView", sp0, false);
         set.QualitySet = B.Add<Dropdown>("quality", v1);
         foreach (var q in new[] { "低", "中", "高" }) set.QualitySet.options.Add(new Dropdown.OptionData(q));
-        set.QualitySet.onValueChanged.AddListener(i => set.QualityChange());
+        set.QualitySet.onValueChanged.AddListener(set.Value);
         var v2 = B.T("carInfoView", sp0, false);
         var ci = v2.gameObject.AddComponent<CarInfoChange>();
         string[] sliders = { "linearHelper", "angularHelper", "suspension", "sensitivity" };
@@ -283,30 +304,8 @@ public static class MainMenu
         Btn("resetCma", fc.setPanel.transform, sc);
         Btn("reslast", v3, sc);
         set.setViews = new[] { v0.gameObject, v1.gameObject, v2.gameObject, v3.gameObject };
-        set.changeViews = new[] { sp0.gameObject, m.MainUI };
-        Btn("SettingPanel", mt, () => setRoot.SetActive(true), sc);
-
-        // Other panels: last run, update, loading, toast.
-        m.LastScene = Panel("LastScene");
-        var box = B.T("box", m.LastScene.transform);
-        B.Txt("text", box, "继续上次的运营?");
-        Btn("giveUPlastScene", box, click);
-        Btn("loadPlastScene", box, click);
-        m.UpdateGmPanel = Panel("UpdateGmPanel");
-        B.Txt("text", m.UpdateGmPanel.transform, "发现新版本,请前往更新");
-        Close(m.UpdateGmPanel);
-        m.LoadView = Panel("LoadView");
-        B.Txt("text", m.LoadView.transform, "加载中...");
-        m.Toast = B.Txt("msg", Panel("Toast").transform);
-
-        // The vehicle asset's level menu: a level load with its progress bar.
-        var aio = B.Add<RCC_AIO>("RCC_AIO");
-        aio.levels = B.Go("levels", aio.transform);
-        aio.back = B.Go("back", aio.transform, false);
-        aio.slider = B.Add<Slider>("progress", aio.transform, false);
-        B.Txt("label", aio.slider.transform, "加载中");
-        B.Btn("LoadMainMenu", aio.levels.transform, () => aio.LoadLevel("Scenes/MainUIScene"));
-        B.Btn("levelsMenu", aio.transform, () => aio.ToggleMenu(aio.levels));
+        set.changeViews = new[] { sp0.gameObject, main };
+        Btn("SettingPanel", buttons, setRoot.Show, sc);
     }
 
     // A level entry, as MainUICtr.UpdateLvInfos reads it by child index.

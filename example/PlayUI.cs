@@ -96,6 +96,8 @@ public static class PlayUI
         B.Txt("Text", gm.FpsDrag.transform, "拖动环视");
         gm.RightBack = U("RightBack", hud, false).gameObject;
         B.Txt("Mirror", gm.RightBack.transform, "后视镜", false);
+        // The menu's settings panel; its seat buttons move the first-person camera's parent.
+        MainMenu.Settings(root, hud, new AudioSource[2], d.m_camera.transform.parent, hud.gameObject);
 
         // Minimap: the rig that follows the bus with its camera and arrow, and the big map.
         d.miniMap = B.T("MiniMapRig", root);
@@ -178,6 +180,18 @@ public static class PlayUI
         var go = B.T("StartPanel", pop);
         B.Txt("Text", go, "准备出发");
         U("ctngame", go).onClick.AddListener(gm.HidePop_Up);
+        var st = B.Add<startInfoUpdate>("carState", go);
+        st.realinfobtn = B.Btn("restore", st.transform, st.click).transform;
+        B.Txt("num", B.T("item", st.realinfobtn));
+        B.Txt("ad", st.realinfobtn, "看视频恢复");
+        st.cartinfo = B.T("stats", st.transform);
+        foreach (var s in new[] { "油量", "体力", "车况" })
+        {
+            var row = B.T(s, st.cartinfo);
+            B.T("icon", row);
+            B.Add<Scrollbar>("bar", row);
+            B.Txt("pct", row);
+        }
 
         // The coins panel that a short purse opens.
         var coins = B.Add<GetCoins>("GetCoins", root);
@@ -236,11 +250,14 @@ public class IntArg : MonoBehaviour
     public void Fire() => call.Invoke(n);
 }
 
-// Saved calls that drop the control's value or set an object inactive; each is bound to an object of
+// Saved calls that drop the control's value or set an object (in)active; each is bound to an object of
 // the prefab, so Instantiate points it at the copy.
 static class Calls
 {
     public static void Value(this ValueChange v, float _) => v.ChangeValue();
     public static void Value(this ValueChangeBreak v, float _) => v.ChangeValue();
     public static void Hide(this GameObject g) => g.SetActive(false);
+    public static void Show(this GameObject g) => g.SetActive(true);
+    public static void Value(this SettingPanelCrt s, bool _) => s.A_ClickBottom();
+    public static void Value(this SettingPanelCrt s, int _) => s.QualityChange();
 }

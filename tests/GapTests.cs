@@ -1,4 +1,4 @@
-// The first commit's gaps, mended: resuming the last run, collision damage, the boarding skip.
+// Resuming the last run and the boarding skip.
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;

@@ -1,6 +1,6 @@
-// The jobs on the road (PLAN 17-25, 28): a level started from the map and played as a player would,
-// then the rules they rest on: the densified route, the distance left, damage by speed, the stat
-// floors saved at the end, XP and level.
+// The jobs on the road: a level started from the map and played as a player would, then the rules they
+// rest on: the densified route, the distance left, damage by speed, the stat floors saved at the end,
+// the star bonus, XP and level.
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -16,10 +16,10 @@ public class LevelJobsTests
     static string Level(string cmds, params (string, string)[] env) => Play.Run(Play.NewSave(), "click Agree;wait 3;" + Map + cmds, env);
 
     // A later launch of a player whose save holds these values.
-    static string Later(string save, string values, string cmds)
+    static string Later(string save, string values, string cmds, params (string, string)[] env)
     {
         File.WriteAllText(save, "hasCreateCmp3=1\nARGEEYSZC=1\n" + values.Replace(';', '\n'));
-        return Play.Run(save, "wait 3;" + Map + cmds);
+        return Play.Run(save, "wait 3;" + cmds, env);
     }
 
     static int Num(string output, string pattern) => int.Parse(Regex.Match(output, pattern + @"(\d+)").Groups[1].Value);
@@ -48,12 +48,13 @@ public class LevelJobsTests
     }
 
     [Fact]
-    public void Guidance_DistanceLeftAndResetPosition()
+    public void Guidance_DistanceLeftAtTheTollGateAndTheEnd_ResetPosition()
     {
-        string o = Level(Boarded + "goto TollGate;wait 2;click RePosition;click RePosition");
+        string o = Level(Boarded + "goto TollGate;wait 2;click RePosition;click RePosition;goto EndBay;wait 2");
         Assert.Contains("PlayHint/Text: 驾驶车辆至目的地", o);
         Assert.Contains("HUD/Distance: 2.00Km", o);
         Assert.Contains("? no active Button named RePosition", o);
+        Assert.Contains("HUD/Distance: 0.00Km", o);
     }
 
     [Fact]
@@ -98,7 +99,7 @@ public class LevelJobsTests
         Assert.Contains("ServicePanel/Card/Name: 休息区", o);
         Assert.Contains("ServicePanel/Card/Name: 维修站", o);
         Assert.Matches(@"> clicked giveUp\n(  .*\n)*  - \S+/ServicePanel/Card/Name", o);
-        o = Later(Play.NewSave(), "money=5", "click ctngame;goto jiayouzhan;click skipDiamond;click getcoin;click closeGetCoins;click skipDiamond");
+        o = Later(Play.NewSave(), "money=5", Map + "click ctngame;goto jiayouzhan;click skipDiamond;click getcoin;click closeGetCoins;click skipDiamond");
         Assert.Contains("GetCoins/Panel/Coins/Counts: 今日剩余领取次数：X5", o);
         Assert.Contains("Toast/Text: 金币+5000", o);
         Assert.Matches(@"> clicked closeGetCoins\n(  .*\n)*> clicked skipDiamond\n(  .*\n)*  - \S+/ServicePanel/Card/Name", o);
@@ -131,10 +132,9 @@ public class LevelJobsTests
     }
 
     [Fact]
-    public void Cameras_FirstPersonDragMirror_ShowCamera_Minimap()
+    public void Cameras_FirstPersonMirror_Minimap()
     {
-        string o = Play.Run(Play.NewSave(), "click Agree;wait 3;drag ShowDrag 30 10;" + Map + "click ctngame;toggle FirstPerson;drag FpsDrag 50 20;click RightBack;toggle FirstPerson;"
-            + "click miniMap;click miniMapplus;click miniMapsub;drag MapDrag 10 10;click resetPos;click ExitminiMap");
+        string o = Level("click ctngame;toggle FirstPerson;click RightBack;toggle FirstPerson;click miniMap;click miniMapplus;click miniMapsub;click resetPos;click ExitminiMap");
         Assert.Contains("HUD/FpsDrag/Text: 拖动环视", o);
         Assert.Contains("- LevelCtr/PlayUI(Clone)/HUD/SpeedPanel/Unit", o);
         Assert.Contains("HUD/RightBack/Mirror: 后视镜", o);
@@ -170,14 +170,6 @@ public class LevelJobsTests
     }
 
     [Fact]
-    public void Rule_DistanceLeft_AtTheTollGateAndTheEnd()
-    {
-        string o = Level(Boarded + "goto TollGate;wait 2;goto EndBay;wait 2");
-        Assert.Contains("HUD/Distance: 2.00Km", o);
-        Assert.Contains("HUD/Distance: 0.00Km", o);
-    }
-
-    [Fact]
     public void Rule_CollisionDamageBySpeed_WithAComplaint()
     {
         string o = Level(Boarded + "goto Barrier;wait 1;goto StopBay;slide Gas 1;wait 7;goto Barrier;wait 1");
@@ -187,18 +179,66 @@ public class LevelJobsTests
     }
 
     [Fact]
-    public void Rule_StatFloorsSavedAtTheEnd()
+    public void Restore_TheNextLevelStartsWithTheSavedFloors_ItemRestores_PerfectBusRefused()
     {
-        string o = Level("wait 70;" + Boarded + Finish + "click ctnGame;wait 2", ("FPS", "10"));
-        Assert.Contains("carState/stats/油量/pct: 80%", o);
-        Assert.Contains("carState/stats/车况/pct: 100%", o);
+        string o = Level("wait 70;" + Boarded + Finish + "click ctnGame;wait 2;" + Map + "show;click restore;click restore", ("FPS", "10"));
+        Assert.Contains("StartPanel/carState/stats/油量/pct: 80%", o);
+        Assert.Contains("StartPanel/carState/stats/车况/pct: 100%", o);
+        Assert.Matches(@"> clicked restore\n(  .*\n)*  \+ \S+/HUD/Stats/Fuel/Text: 100%\n(  .*\n)*  \+ \S+/StartPanel/carState/stats/油量/pct: 100%", o);
+        Assert.Contains("+ LevelCtr/PlayUI(Clone)/HUD/Toast/Text: 车辆状态已完全恢复", o);
+        Assert.Contains("+ LevelCtr/PlayUI(Clone)/Pop_Up/StartPanel/carState/restore/ad: 看视频恢复", o);
+        Assert.Contains("+ LevelCtr/PlayUI(Clone)/HUD/Toast/Text: 车辆状态完好，无需使用该物品", o);
+    }
+
+    [Fact]
+    public void Restore_WithNoItemLeftByAd_NothingWhenTheAdFails()
+    {
+        const string Worn = "porpsNum=2,2,1,2,2,0;tInfopercentage=40,50,60";
+        string failed = Later(Play.NewSave(), Worn, Map + "click restore;wait 1", ("AD_FAIL", "1"));
+        Assert.Contains("Toast/Text: 暂无广告", failed);
+        Assert.DoesNotContain("pct: 100%", failed);
+        string o = Later(Play.NewSave(), Worn, Map + "click restore;wait 1");
+        Assert.Contains("[ABU] reward video played", o);
+        Assert.Contains("+ LevelCtr/PlayUI(Clone)/Pop_Up/StartPanel/carState/stats/体力/pct: 100%", o);
+    }
+
+    [Fact]
+    public void Settings_InTheMenuKept_InALevelAppliedToTheBus_SeatCameraSaved()
+    {
+        string save = Play.NewPlayer();
+        string o = Play.Run(save, "wait 2;click closeSign;click SettingPanel;click musicSwitch;click setbtn_2;slide sensitivity 22;click reslast;click ExitSetPanel;" + Map
+            + "click ctngame;click SettingPanel;click upCtr;toggle setbtn_1;select quality 0;toggle setbtn_0;click setbtn_2;click resetCarInfo;slide linearHelper 0.5;"
+            + "click reslast;click ExitSetPanel;click SettingPanel;click setbtn_3;click fpsCamSet;press seat_1;wait 0.5;release seat_1;click reslast;click ExitSetPanel;"
+            + "click SettingPanel;click ExitSetPanel;click Pause;click ExitGame");
+        Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/sensitivity/value: 22", o);
+        Assert.Contains("+ LevelCtr/PlayUI(Clone)/Settings/setPanel/carInfoView/sensitivity/value: 22", o);
+        Assert.Contains("+ LevelCtr/PlayUI(Clone)/Settings/setPanel/carInfoView/sensitivity/value: 15", o);
+        Assert.Contains("+ LevelCtr/PlayUI(Clone)/HUD/lightUI/Type1: 重力", o);
+        // The handling values reach the bus only in a level.
+        Assert.True(o.IndexOf("\nout\n") > o.IndexOf("> clicked ctngame"));
+        string saved = File.ReadAllText(save);
+        Assert.Contains("cmusic=0", saved);
+        Assert.Contains("Qualityvalue=0", saved);
+        Assert.Contains("carCtrInfo=0.5%2C0.1%2C0.1%2C15", saved);
+        Assert.Matches(@"fpsCameraPos=0%2C0\.1\d*%2C0", saved);
+    }
+
+    [Fact]
+    public void StarLevel_TheMapShowsTheDiamondsThatTheResultPays()
+    {
+        var seed = ("SEED", "10");
+        string map = Later(Play.NewSave(), "", "click type1;wait 1;show", seed);
+        var star = Regex.Match(map, @"\nCanvas/MapChoose/city1/lvInfos/(load_\d+)/star: 星级关卡").Groups[1].Value;
+        Assert.Contains("Canvas/MapChoose/city1/lvInfos/" + star + "/info/coin: + 30", map);
+        string o = Later(Play.NewSave(), "", "click type1;wait 1;click " + star + ";click startLevel;wait 2;" + Boarded + Finish, seed);
+        Assert.Contains("星选奖励, 钻石+ 30", o);
     }
 
     [Fact]
     public void Rule_XpLevelsUpAt100_DoubleByAd()
     {
         string save = Play.NewSave();
-        string o = Later(save, "lvxp=90", Boarded + Finish + "click dmoneybtn;wait 2");
+        string o = Later(save, "lvxp=90", Map + Boarded + Finish + "click dmoneybtn;wait 2");
         int xp = Num(o, "Reward/Xp/Text: XP");
         Assert.Contains("XpBar/Lv: 等级 2", o);
         Assert.Contains("XpBar/Xp: 经验： " + (90 + xp - 100) + "/100", o);

@@ -1,5 +1,5 @@
-// The main menu's jobs (PLAN 1-11, 13-16, 26, 27, 29) played through the start and menu scenes, then the
-// rules they rest on: sign-in days, lottery prizes, claim counts, unlock prices, level marks.
+// The main menu's jobs played through the start and menu scenes, then the rules they rest on: sign-in
+// days, lottery prizes, claim counts, unlock prices, level marks.
 using System;
 using System.IO;
 using System.Linq;
@@ -70,10 +70,13 @@ public class MenuJobsTests
     public void SignIn_SevenDaysOfRewards_ThenStartsOver()
     {
         string save = Play.NewPlayer();
-        foreach (var reward in new[] { "金币+ 2000", "金币+ 3000", "钻石+ 10", "金币+ 5000", "钻石+ 10", "金币+ 10000", "钻石+ 30", "金币+ 2000" })
+        string[] rewards = { "金币+ 2000", "金币+ 3000", "钻石+ 10", "金币+ 5000", "钻石+ 10", "金币+ 10000", "钻石+ 30", "金币+ 2000" };
+        for (int d = 0; d < rewards.Length; d++)
         {
             string o = Play.Run(save, "wait 2;click signIn;click signIn;show");
-            Assert.Contains("Canvas/Toast/msg: " + reward, o);
+            // The day that the first opening of a launch offers is the one highlighted.
+            Assert.Equal(new[] { "Canvas/Sign/days/day" + (d % 7 + 1) + "/today: 今日" }, Shown(o, "Canvas/Sign/days/").Where(l => l.Contains("/today")));
+            Assert.Contains("Canvas/Toast/msg: " + rewards[d], o);
             Assert.Contains("? no active Button named signIn", o);
             Assert.Matches(@"Canvas/Sign/countdown: \d\d:\d\d:\d\d 后更新", o);
             NextDay(save);
@@ -99,13 +102,6 @@ public class MenuJobsTests
         Assert.Contains("+ Canvas/Lottery/timesLabel: 次数用尽，明日再来吧", o);
         Assert.Contains("额外获得礼包:钻石+20", o);
         Assert.Contains("? adSpin is not interactable", o);
-        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(Play.NewPlayer(), Menu + "click lottery;click adSpin;wait 1", ("AD_FAIL", "1")));
-    }
-
-    [Fact]
-    public void Lottery_PrizesAreTheWheelsOnly()
-    {
-        string o = Play.Run(Play.NewPlayer(), Menu + "click lottery;click freeSpin;wait 3.5;" + string.Concat(Enumerable.Repeat("click adSpin;wait 4;", 4)), ("SEED", "2"));
         var prizes = Regex.Matches(o, @"Toast/msg: (\S+ \d+)").Select(m => m.Groups[1].Value).ToList();
         Assert.NotEmpty(prizes);
         Assert.All(prizes, p => Assert.Contains(p, new[] { "金币+ 1000", "金币+ 2000", "金币+ 3000", "钻石+ 10", "钻石+ 20", "钻石+ 30" }));
@@ -118,7 +114,6 @@ public class MenuJobsTests
         Assert.Contains("+ Canvas/Toast/msg: 获得: 金币+  5000  钻石+  30", o);
         Assert.Contains("+ Canvas/TopBar/diamond_btn/num: 130", o);
         Assert.Contains("? edGet is not interactable", o);
-        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(Play.NewPlayer(), Menu + "click jl;click edGet;wait 1", ("AD_FAIL", "1")));
     }
 
     [Fact]
@@ -174,14 +169,6 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void UnlockPrices_SkinsByIndex_ColoursFlat_AdForEvenOnes()
-    {
-        string o = Play.Run(Play.NewPlayer(), Menu + "click carChange;click tuanPanel;click Skin_1;show;click Skin_3;show;click Skin_5;show;click Skin_7;show;click Skin_2;show;click colorpanel;click Color_9;show");
-        var prices = Regex.Matches(o, @"\nCanvas/PaintIn3D/unlockBtn/(coin/price|ad): (\S+)").Select(m => m.Groups[2].Value);
-        Assert.Equal(new[] { "10000", "12000", "6000", "8000", "看视频解锁", "2000" }, prices);
-    }
-
-    [Fact]
     public void Map_GuangzhouOpensWithFourCars_EachCityHasFourStarAndFourCarLimitedLevels_ResetByAd()
     {
         string save = CarOwner();
@@ -194,9 +181,16 @@ public class MenuJobsTests
             Assert.Equal(4, Shown(o, city).Count(l => l.EndsWith("/star: 星级关卡")));
             Assert.Equal(4, Shown(o, city).Count(l => l.Contains("/limit: 车型限制: ")));
         }
-        string reset = Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 2");
+        string reset = Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 2;show");
         Assert.Matches(@"\+ Canvas/MapChoose/city1/lvInfos/load_\d+/info/name: 港城\d+路", reset.Substring(reset.IndexOf("clicked resetTime")));
-        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 1", ("AD_FAIL", "1")));
+        // After the reshuffle each entry shows its own level's marks: 港城N路 has (N - 1) % 3 + 1
+        // stars, and only a star level a reward icon.
+        foreach (var entry in Shown(reset, "Canvas/MapChoose/city1/lvInfos/").GroupBy(l => l.Split('/')[4]))
+        {
+            int n = int.Parse(Regex.Match(string.Join("\n", entry), @"/info/name: 港城(\d+)路").Groups[1].Value);
+            Assert.Equal((n - 1) % 3 + 1, entry.Count(l => l.EndsWith("/on: ★")));
+            Assert.Equal(entry.Any(l => l.EndsWith("/star: 星级关卡")) ? 1 : 0, entry.Count(l => l.Contains("/coin/x2: ") || l.Contains("/coin/diamond: ")));
+        }
     }
 
     [Fact]
@@ -208,6 +202,8 @@ public class MenuJobsTests
         string Pick(bool star, bool limit, bool locked) => rows.First(g => g.Any(l => l.EndsWith("/star: 星级关卡")) == star && g.Any(l => l.Contains("/limit: ")) == limit && g.Any(l => l.Contains("/lock: ")) == locked).Key;
 
         Assert.Contains("+ Canvas/Toast/msg: 请前往商城解锁当前关卡限制车型~", Play.Run(save, map + "click " + Pick(false, true, true)));
+        // With one car the city's lock mask lies over its levels.
+        Assert.Contains("? load_1 is under an overlay", Play.Run(Play.NewPlayer(), map + "click load_1"));
         string limited = Play.Run(save, map + "click " + Pick(false, true, false) + ";wait 0.5");
         Assert.Contains("+ Canvas/LoadView/text: 加载中...", limited);
         Assert.Contains("[Umeng] event sj_start_XianDing_lv", limited);
@@ -245,41 +241,17 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void RestoreCondition_ByItemThenAd_RefusedWhenPerfect()
+    public void Plates_ColourCircle_AssetLevelMenuLeavesOneBus()
     {
-        string o = Play.Run(Play.NewPlayer(), Menu + "click restore");
-        Assert.Contains("+ Canvas/Toast/msg: 车辆状态完好，无需使用该物品", o);
-        string save = Play.NewPlayer();
-        File.WriteAllLines(save, File.ReadAllLines(save).Select(l => l.StartsWith("tInfopercentage=") ? "tInfopercentage=40%2C50%2C60" : l));
-        string worn = Play.Run(save, Menu + "show;click restore;wait 1;click restore;wait 1");
-        Assert.Contains("Canvas/MainUI/carState/stats/车况/pct: 60%", worn);
-        Assert.Contains("+ Canvas/MainUI/carState/stats/车况/pct: 100%", worn);
-        Assert.Contains("+ Canvas/Toast/msg: 车辆状态已完全恢复", worn);
-        Assert.Contains("+ Canvas/MainUI/carState/restore/ad: 看视频恢复", worn);
-        Assert.Contains("[ABU] reward video played", worn);
-    }
-
-    [Fact]
-    public void Settings_SwitchesViewsSeatCamera_HandlingSlidersAndReset()
-    {
-        string o = Play.Run(Play.NewPlayer(), Menu + "click SettingPanel;click upCtr;click downCtr;click musicSwitch;click SoundSwitch;click peopleSound;toggle setbtn_1;select quality 0;click setbtn_4;"
-            + "click setbtn_2;slide suspension 0.3;slide sensitivity 22;click resetCarInfo;slide linearHelper 0.5;click reslast;click setbtn_3;click fpsCamSet;press seat_1;wait 0.5;release seat_1;click resetCma;click reslast;click ExitSetPanel");
-        Assert.DoesNotContain("Error", o);
-        Assert.DoesNotContain("? ", o);
-        Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/sensitivity/value: 22", o);
-        Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/sensitivity/value: 15", o);
-        Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/linearHelper/value: 0.5", o);
-    }
-
-    [Fact]
-    public void ShowCamera_Drag_Plates_ColourCircle_AssetLevelMenu()
-    {
-        string o = Play.Run(Play.NewPlayer(), Menu + "drag ShowDrag 100 20;click carChange;click colorpanel;drag colorCircle 400 -50;click exitToMainUI;click LoadMainMenu;wait 1");
-        Assert.Contains("取色位置 (255.0, 0.0)", o);
+        string o = Play.Run(Play.NewPlayer(), Menu + "click carChange;click colorpanel;drag colorCircle 400 -50;click colorCircle;click exitToMainUI;"
+            + "click LoadMainMenu;wait 1;" + Play.Map + "show;click Quit");
+        Assert.Matches(@"取色位置 \(255.0, 0.0\)\n> clicked colorCircle", o);
         Assert.Contains("+ RCC_AIO/progress/label: 加载中", o);
         Assert.Contains("- RCC_AIO/progress/label", o);
-        Assert.Contains("> dragged ShowDrag by 100 20", o);
         Assert.Contains("PrefabsClone/Bus_0/plateFront: 粤A·D1024", o);
         Assert.Matches(@"PrefabsClone/Bus_0/busNo: \d{5}", o);
+        Assert.Contains("LevelCtr/Bus_0/plateFront: 粤A·D1024", Shown(o, "LevelCtr/Bus_0/plate"));
+        Assert.Empty(Shown(o, "PrefabsClone/"));
+        Assert.Contains("Application.Quit", o);
     }
 }

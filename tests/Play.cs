@@ -19,9 +19,8 @@ public static class Play
         return save;
     }
 
-    // From the main menu into the map's first plain level (normal mode if it is a star level, the
-    // next one if its car is locked).
-    public const string Map = "click type1;wait 1;click load_1;click nomalLeve;wait 1;click load_2;click nomalLeve;wait 2;";
+    // From the main menu into the map's first level, in normal mode (with SEED 1 it is a star level).
+    public const string Map = "click type1;wait 1;click load_1;click nomalLeve;wait 2;";
 
     public static string Run(string save, string commands, params (string key, string value)[] env)
     {
