@@ -206,8 +206,8 @@ public class LevelJobsTests
     public void Settings_InTheMenuKept_InALevelAppliedToTheBus_SeatCameraSaved()
     {
         string save = Play.NewPlayer();
-        string o = Play.Run(save, "wait 2;click closeSign;click SettingPanel;click musicSwitch;click setbtn_2;slide sensitivity 22;click reslast;click ExitSetPanel;" + Map
-            + "click ctngame;click SettingPanel;click upCtr;toggle setbtn_1;select quality 0;toggle setbtn_0;click setbtn_2;click resetCarInfo;slide linearHelper 0.5;"
+        string o = Play.Run(save, "wait 2;click closeSign;click SettingPanel;click musicSwitch;click SoundSwitch;click setbtn_2;slide sensitivity 22;click reslast;click ExitSetPanel;" + Map
+            + "click ctngame;click SettingPanel;click upCtr;click peopleSound;toggle setbtn_1;select quality 0;toggle setbtn_0;click setbtn_2;click resetCarInfo;slide linearHelper 0.5;"
             + "click reslast;click ExitSetPanel;click SettingPanel;click setbtn_3;click fpsCamSet;press seat_1;wait 0.5;release seat_1;click reslast;click ExitSetPanel;"
             + "click SettingPanel;click ExitSetPanel;click Pause;click ExitGame");
         Assert.Contains("+ Canvas/Settings/setPanel/carInfoView/sensitivity/value: 22", o);
@@ -218,6 +218,8 @@ public class LevelJobsTests
         Assert.True(o.IndexOf("\nout\n") > o.IndexOf("> clicked ctngame"));
         string saved = File.ReadAllText(save);
         Assert.Contains("cmusic=0", saved);
+        Assert.Contains("csound=0", saved);
+        Assert.Contains("peopleSound=0", saved);
         Assert.Contains("Qualityvalue=0", saved);
         Assert.Contains("carCtrInfo=0.5%2C0.1%2C0.1%2C15", saved);
         Assert.Matches(@"fpsCameraPos=0%2C0\.1\d*%2C0", saved);
