@@ -136,7 +136,7 @@ public static class Host
                 for (int i = 1; i <= 10; i++)
                 {
                     Input.mousePosition += delta / 10;
-                    foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(new PointerEventData { position = Input.mousePosition, delta = delta / 10 });
+                    foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(new PointerEventData { position = Input.mousePosition });
                     EngineHost.Step();
                 }
                 foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData { position = Input.mousePosition });

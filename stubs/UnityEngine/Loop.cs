@@ -56,8 +56,9 @@ namespace UnityEngine
         internal static bool building;
 
         internal static void Register(GameObject go) => objects.Add(go);
-        internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.destroyed && !g.transform.root.gameObject.prefab).ToList();
-        static bool Live(GameObject go) => !building && !go.destroyed && !go.transform.root.gameObject.prefab;
+        internal static IEnumerable<GameObject> LiveObjects() => objects.Where(InScene).ToList();
+        static bool Live(GameObject go) => !building && InScene(go);
+        static bool InScene(GameObject go) => !go.destroyed && !go.transform.root.gameObject.prefab;
 
         static MethodInfo Method(Type t, string name)
         {
@@ -252,8 +253,6 @@ namespace UnityEngine
             }
             public static AsyncOperation LoadSceneAsync(string sceneName) =>
                 LoadSceneAsync(EngineHost.scenes.First(s => s.Value.path == sceneName || s.Value.path.EndsWith("/" + sceneName)).Key);
-            public static void LoadScene(int sceneBuildIndex) => Engine.Activate(sceneBuildIndex);
-            public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
         }
     }
 
@@ -288,7 +287,7 @@ namespace UnityEngine
         static GameObject CopyObject(GameObject src, Dictionary<object, object> map)
         {
             var go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
-            go.active = src.active; go.layer = src.layer; go.tag = src.tag;
+            go.active = src.active; go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
             foreach (var c in src.components.Skip(1))

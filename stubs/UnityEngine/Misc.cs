@@ -14,7 +14,7 @@ namespace UnityEngine
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -45,18 +45,13 @@ namespace UnityEngine
                 return data;
             }
         }
-        // Forgets what was read, so the next access reads the file again (a new launch).
-        public static void Reload() => data = null;
         public static void Save() => File.WriteAllLines(Path, Data.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value)));
         static void Set(string key, string value) { Data[key] = value; Save(); }
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) { Data.Remove(key); Save(); }
         public static void SetInt(string key, int value) => Set(key, value.ToString());
-        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Data.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) ? v : defaultValue;
     }
 
@@ -78,8 +73,8 @@ namespace UnityEngine
         public static float shadowDistance = 60;
         public static int antiAliasing;
         public static AnisotropicFiltering anisotropicFiltering;
-        public static int level { get; private set; } = 2;
-        public static void SetQualityLevel(int index) => level = index;
+        // Keeps nothing: no quality level is read here.
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class LayerMask
@@ -96,9 +91,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        // The state last played, for reading back what an animation would show.
-        public string state;
-        public void Play(string stateName) => state = stateName;
+        // Keeps nothing: no animation plays here.
+        public void Play(string stateName) { }
     }
 
     public class AudioClip : Object { }
@@ -106,9 +100,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        // Keeps nothing: no sound plays here.
+        public void Play() { }
     }
 
     public class Texture : Object { }
@@ -130,21 +123,20 @@ namespace UnityEngine
         public Material[] materials
         {
             get => instances ??= sharedMaterials.Select(m => new Material { name = m.name + " (Instance)", mainTexture = m.mainTexture, color = m.color }).ToArray();
-            set => instances = value;
         }
     }
     public class LineRenderer : Renderer
     {
         public int positionCount;
-        public Vector3[] positions = new Vector3[0];
-        public void SetPositions(Vector3[] p) { positions = p.Take(positionCount).ToArray(); }
+        // Keeps nothing: no line is drawn here.
+        public void SetPositions(Vector3[] p) { }
     }
     public class TextMesh : Component
     {
         public string text;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft }
     public class GUIStyleState { public Color textColor; }
     public class GUIStyle
     {
@@ -157,7 +149,6 @@ namespace UnityEngine
         // The labels drawn this frame, for the host's `show`.
         public static readonly List<string> labels = new List<string>();
         public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
-        public static void Label(Rect position, string text) => labels.Add(text);
     }
     public static class Gizmos
     {

@@ -28,8 +28,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keep = true;
         }
         public static T Instantiate<T>(T original) where T : Object => Copier.Instantiate(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Copier.Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             T copy = Copier.Instantiate(original, parent, false);
@@ -45,7 +43,6 @@ namespace UnityEngine
         [NonSerialized] internal List<Component> components = new List<Component>();
         [NonSerialized] internal bool keep, prefab, active = true;
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
@@ -82,7 +79,6 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
     }
 
@@ -92,9 +88,7 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInParent<T>()
         {
@@ -112,7 +106,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position, scale = lossyScale;
@@ -173,13 +166,8 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
         public Matrix4x4 localToWorldMatrix => default;
-        public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 p) => rotation = Quaternion.LookRotation(p - position);
-        public void Rotate(Vector3 e) => localRotation = localRotation * Quaternion.Euler(e);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
     }
 
     public class RectTransform : Transform
@@ -207,8 +195,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.stack.Count > 0 && c.stack.First() == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
         public static void print(object message) => Debug.Log(message);
     }
@@ -230,7 +216,7 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string item) { } }

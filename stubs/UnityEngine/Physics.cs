@@ -8,8 +8,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        [System.NonSerialized] bool _enabled = true;
-        public bool enabled { get => _enabled; set => _enabled = value; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
@@ -39,10 +37,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics
@@ -66,7 +60,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            var boxes = Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider>()).Where(c => c.enabled).ToList();
+            var boxes = Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider>()).ToList();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
@@ -79,9 +73,8 @@ namespace UnityEngine
                     if (a.isTrigger || b.isTrigger) { Tell(a, "OnTriggerEnter", b); Tell(b, "OnTriggerEnter", a); }
                     else
                     {
-                        Vector3 rv = (ra ? ra.velocity : Vector3.zero) - (rb ? rb.velocity : Vector3.zero);
-                        Tell(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = rv });
-                        Tell(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -rv });
+                        Tell(a, "OnCollisionEnter", new Collision { collider = b });
+                        Tell(b, "OnCollisionEnter", new Collision { collider = a });
                     }
                 }
             foreach (var (a, b) in touching.Where(p => !now.Contains(p)).ToList())

@@ -20,14 +20,11 @@ namespace UnityEngine.Networking
         public override bool isDone => task.IsCompleted;
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string url { get; set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
-        public Result result { get; private set; }
-        public string error { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
 
@@ -43,13 +40,11 @@ namespace UnityEngine.Networking
                 {
                     var response = await client.GetAsync(uri);
                     downloadHandler.text = await response.Content.ReadAsStringAsync();
-                    result = response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
-                    if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)response.StatusCode;
                 }
-                catch (Exception e) { result = Result.ConnectionError; error = e.Message; }
+                // A request that fails leaves the text unset.
+                catch (Exception) { }
             }) };
         }
-        public void Dispose() { }
     }
 }
 
@@ -81,8 +76,8 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+        // Keeps nothing: no Java side calls back here.
+        public AndroidJavaProxy(string javaInterface) { }
     }
 }
 

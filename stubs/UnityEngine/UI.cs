@@ -15,8 +15,6 @@ namespace UnityEngine.Events
     {
         Delegate calls;
         public void AddListener(UnityAction call) => calls = Delegate.Combine(calls, call);
-        public void RemoveListener(UnityAction call) => calls = Delegate.Remove(calls, call);
-        public void RemoveAllListeners() => calls = null;
         public void Invoke() => (calls as UnityAction)?.Invoke();
     }
 
@@ -25,8 +23,6 @@ namespace UnityEngine.Events
     {
         Delegate calls;
         public void AddListener(UnityAction<T0> call) => calls = Delegate.Combine(calls, call);
-        public void RemoveListener(UnityAction<T0> call) => calls = Delegate.Remove(calls, call);
-        public void RemoveAllListeners() => calls = null;
         public void Invoke(T0 arg) => (calls as UnityAction<T0>)?.Invoke(arg);
     }
 }
@@ -51,13 +47,13 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public Vector2 position, delta;
+        public Vector2 position;
         public Camera pressEventCamera;
     }
 
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; } = new EventSystem();
+        public static EventSystem current { get; } = new EventSystem();
         public GameObject currentSelectedGameObject { get; set; }
     }
 }
@@ -80,13 +76,11 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
