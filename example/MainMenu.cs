@@ -244,7 +244,7 @@ public static class MainMenu
         aio.slider = B.Add<Slider>("progress", aio.transform, false);
         B.Txt("label", aio.slider.transform, "加载中");
         // The menu scene keeps no PrefabsClone across its reload, as Game_Manager's return does.
-        B.Btn("LoadMainMenu", aio.levels.transform, () => PrefabsClone.Instance.DestroySelf()).onClick.AddListener(() => aio.LoadLevel("Scenes/MainUIScene"));
+        Btn("LoadMainMenu", aio.levels.transform, () => PrefabsClone.Instance.DestroySelf(), () => aio.LoadLevel("Scenes/MainUIScene"));
         B.Btn("Quit", aio.levels.transform, aio.Quit);
         B.Btn("levelsMenu", aio.transform, () => aio.ToggleMenu(aio.levels));
     }
