@@ -146,7 +146,7 @@ public static class MainMenu
         circle.gameObject.AddComponent<Button>().onClick.AddListener(circle.setShowColor);
         var unlock = Btn("unlockBtn", pt, click);
         m.unlockBtn = unlock.gameObject;
-        B.Txt("price", B.T("coin", unlock.transform));
+        B.Txt("price", B.T("coin", unlock.transform), "2000");
         B.Txt("ad", unlock.transform, "看视频解锁");
         m.unlockBtn.SetActive(false);
 

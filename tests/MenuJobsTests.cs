@@ -152,10 +152,11 @@ public class MenuJobsTests
     public void Paint_PreviewBuyWithCoinsOrAd_KeptOnLeaving()
     {
         string save = Play.NewPlayer();
-        string o = Play.Run(save, Menu + "click carChange;click colorpanel;click Color_3;click unlockBtn;click Color_2;click unlockBtn;wait 0.5;"
+        string o = Play.Run(save, Menu + "click carChange;click colorpanel;click Color_2;click unlockBtn;wait 0.5;click Color_3;click unlockBtn;"
             + "click tuanPanel;click Skin_1;click unlockBtn;click getadcoin;wait 0.5;click closeCoins;click unlockBtn;click Skin_3;click exitToMainUI");
-        Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/coin/price: 2000", o);
         Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/ad: 看视频解锁", o);
+        Assert.Contains("[ABU] reward video played", o.Substring(0, o.IndexOf("clicked Color_3")));
+        Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/coin/price: 2000", o);
         Assert.Contains("+ Canvas/PaintIn3D/unlockBtn/coin/price: 10000", o);
         Assert.Contains("+ Canvas/GetCoins/Coins/coinsView/counts", o);
         Assert.Contains("+ Canvas/TopBar/money_btn/num: 8000", o);
