@@ -15,7 +15,8 @@ public static class Host
 
     // Settings from the environment: FPS (frame rate), SEED (random seed), ONLINE (serve the remote
     // settings, CONFIG_FILE or stubs/web's config.json, and point the config URLs at them through
-    // CONFIG_HOST); PREFS_FILE, AD_FAIL and PERMISSION_DENY are read where they act.
+    // CONFIG_HOST); PREFS_FILE, AD_FAIL, PERMISSION_DENY and PERMISSION_GRANTED are read where they
+    // act.
     public static void Start()
     {
         if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ONLINE")))

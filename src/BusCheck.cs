@@ -266,8 +266,9 @@ public class BusCheck : MonoBehaviour
                 }
                 // Resets to zero in case exits outnumbered enters.
                 doorts = 0;
+                // Closes only if nothing has entered again within the second.
                 StartCoroutine(Tool.DelayFuc(()=> {
-                    other.transform.GetComponent<Animator>().Play("DoorIdelclose");
+                    if (doorts == 0) other.transform.GetComponent<Animator>().Play("DoorIdelclose");
                 },1));
                
                 break;

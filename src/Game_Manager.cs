@@ -370,6 +370,7 @@ public class Game_Manager : MonoBehaviour
         if (sIndex >= curPath.childCount - 1)
         {
             paintPos.Add(curPath.GetChild(sIndex).transform.position);
+            pathline[0].positionCount = paintPos.Count;
             pathline[0].SetPositions(paintPos.ToArray());
         }
         else
@@ -1118,7 +1119,7 @@ public class Game_Manager : MonoBehaviour
         }
         StopCoroutine("DelayHide");
         TpopUp.Pop_Up.GetChild(2).gameObject.SetActive(true);
-        StartCoroutine(DelayHide());
+        StartCoroutine("DelayHide");
 
     }
     IEnumerator DoorHint()
@@ -1737,6 +1738,7 @@ public class Game_Manager : MonoBehaviour
     {
         Toast.text = str;
         Toast.transform.parent.gameObject.SetActive(true);
+        StopCoroutine("CloseToast");
         StartCoroutine("CloseToast");
     }
     /// <summary>

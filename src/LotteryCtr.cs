@@ -102,8 +102,8 @@ public class LotteryCtr : MonoBehaviour
     int rType;
     public void RotatePanel(int _multiplying)
     {
-        // 2 marks the ad spin. It blocks further clicks through isRotate and still awards with
-        // multiplier 1.
+        // 2 marks the ad spin, which still awards with multiplier 1. Every spin blocks further
+        // clicks through isRotate until its award.
         if (_multiplying == 2)
         {
             _multiplying = 1;
@@ -113,6 +113,7 @@ public class LotteryCtr : MonoBehaviour
         {
             return;
         }
+        isRotate = true;
         // Out of 1000: 0–29 (3%) gives 6, 30–100 (7.1%) gives 2, 101–200 splits 0/4, 201–350
         // splits 5/7, 351–600 (25%) gives 3, and the rest (39.9%) gives 1.
         rType = Random.Range(0, 1000);

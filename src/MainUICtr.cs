@@ -207,12 +207,25 @@ public class MainUICtr : MonoBehaviour {
 
     /// <summary>
     /// Reads the remote config. The counts and limits must be set before the map build below, which
-    /// uses them. NetworkOk then lets the code button skip a second fetch.
+    /// uses them. NetworkOk then lets the code button skip a second fetch. A failed fetch builds the
+    /// maps as offline.
     /// </summary>
     IEnumerator GetPhotos()
     {
-        UnityWebRequest request = UnityWebRequest.Get("https://res.game-config.example/bus/config.json");
+        using UnityWebRequest request = UnityWebRequest.Get("https://res.game-config.example/bus/config.json");
         yield return request.SendWebRequest();
+        if (request.result != UnityWebRequest.Result.Success)
+        {
+            if (GameTempDate.isInitMap)
+            {
+                MapchooseInit();
+            }
+            else
+            {
+                StartCoroutine("ResetRandDate");
+            }
+            yield break;
+        }
 
         JsonData mdata = JsonMapper.ToObject(request.downloadHandler.text);
 
@@ -260,8 +273,13 @@ public class MainUICtr : MonoBehaviour {
 
     IEnumerator CheckCDK()
     {
-        UnityWebRequest request = UnityWebRequest.Get("https://res.game-config.example/bus/config.json");
+        using UnityWebRequest request = UnityWebRequest.Get("https://res.game-config.example/bus/config.json");
         yield return request.SendWebRequest();
+        if (request.result != UnityWebRequest.Result.Success)
+        {
+            GameTempDate.ShowToast("网络错误无法兑换");
+            yield break;
+        }
         GameTempDate.NetworkOk = true;
         JsonData mdata = JsonMapper.ToObject(request.downloadHandler.text);
 
@@ -430,15 +448,15 @@ public class MainUICtr : MonoBehaviour {
                 if (i < (GameTempDate.mcarNum + GameTempDate.mstarcarNum))
                 {
                     // Car limits walk Rstartindex from the end, while stars walk it from the
-                    // front. With 10 entries, i = 2 picks position 7 here but position 2 for the
-                    // star. Once i passes the count, Math.Abs folds the negative difference back,
-                    // so i = 11 gives |10 - 11 - 1| = 2.
-                    infos[rlv[GameTempDate.Rstartindex[Math.Abs((GameTempDate.Rstartindex.Count - i - 1)) % GameTempDate.Rstartindex.Count]] % tempIndex, 9]
+                    // front. With 10 entries and one star-and-car level, i = 1 picks position 9
+                    // here but position 1 for the star, and i = 10 picks position 0, so every
+                    // position is written once.
+                    infos[rlv[GameTempDate.Rstartindex[Math.Abs((GameTempDate.Rstartindex.Count + GameTempDate.mstarcarNum - i - 1)) % GameTempDate.Rstartindex.Count]] % tempIndex, 9]
                                      = GameTempDate.Rcartype[i % GameTempDate.Rcartype.Count] + "";
                 }
                 else
                 {
-                    infos[rlv[GameTempDate.Rstartindex[Math.Abs((GameTempDate.Rstartindex.Count - i - 1)) % GameTempDate.Rstartindex.Count]] % tempIndex, 9]
+                    infos[rlv[GameTempDate.Rstartindex[Math.Abs((GameTempDate.Rstartindex.Count + GameTempDate.mstarcarNum - i - 1)) % GameTempDate.Rstartindex.Count]] % tempIndex, 9]
                         = "";
                 }
                 // Star flags go to indices below mstarNum + mstarcarNum. Every other row visited
@@ -573,8 +591,9 @@ public class MainUICtr : MonoBehaviour {
             {
                 infoView.GetChild(i).GetChild(4).GetComponent<Text>().text = "车型限制: " + GameTempDate.carName[int.Parse(infos[cutnumber, 9])];
                 infoView.GetChild(i).GetChild(2).GetChild(8).GetComponent<Image>().sprite = carIcon[int.Parse(infos[cutnumber, 9])];
-                // Car type 1 gets no lock badge or limit text, though its icon is still set above.
-                if (int.Parse(infos[cutnumber, 9]) == 1)
+                // An unlocked car gets no lock badge or limit text, though its icon is still set
+                // above.
+                if (GameTempDate.carUnlockNum[int.Parse(infos[cutnumber, 9])] == 1)
                 {
                     infoView.GetChild(i).GetChild(5).gameObject.SetActive(false);
                     infoView.GetChild(i).GetChild(4).GetComponent<Text>().text = "";
@@ -1284,8 +1303,9 @@ public class MainUICtr : MonoBehaviour {
         else
         {
             unlockCarBtn.SetActive(true);
-            // Conditions above 1000 show the first label; all others show the second.
-            if (GameTempDate.carUnlockCondition[GameTempDate.carIndex] > 1000)
+            // Conditions above 10000 show the first (coin) label; all others show the second, as
+            // unlockCarBtnClick charges them.
+            if (GameTempDate.carUnlockCondition[GameTempDate.carIndex] > 10000)
             {
                 unlockCarBtn.transform.GetChild(1).gameObject.SetActive(false);
                 unlockCarBtn.transform.GetChild(0).gameObject.SetActive(true);
@@ -1480,7 +1500,8 @@ public class MainUICtr : MonoBehaviour {
     {
         Toast.text = str;
         Toast.transform.parent.gameObject.SetActive(true);
-        // CloseToast hides the toast 3 s later.
+        // CloseToast hides the toast 3 s later; an earlier toast's timer is stopped.
+        StopCoroutine("CloseToast");
         StartCoroutine("CloseToast");
     }
     IEnumerator CloseToast()

@@ -73,8 +73,9 @@ public class PeopleAniCtr : MonoBehaviour
             realNextPointpos = Paths.GetChild(next_PathPoint).position;
         }
         float distance = Vector3.Distance(realNextPointpos, transform.position);
-        // Splits the leg into steps of about 0.1 units; a distance of 2.5 gives 25 steps of 0.1.
-        pathSpeedNum = (int)(distance / 0.1f);
+        // Splits the leg into steps of about 0.1 units; a distance of 2.5 gives 25 steps of 0.1. A
+        // leg shorter than 0.1 counts as one step, so the speed stays finite.
+        pathSpeedNum = Mathf.Max(1, (int)(distance / 0.1f));
 
         speed = (realNextPointpos - transform.position) / pathSpeedNum;
         startSpeedNum = 0;
@@ -150,7 +151,7 @@ public class PeopleAniCtr : MonoBehaviour
             realNextPointpos = Paths.GetChild(next_PathPoint).position;
         }
         float distance = Vector3.Distance(realNextPointpos, transform.position);
-        pathSpeedNum = (int)(distance / 0.1f);
+        pathSpeedNum = Mathf.Max(1, (int)(distance / 0.1f));
 
         speed = (realNextPointpos - transform.position) / pathSpeedNum;
         startSpeedNum = 0;

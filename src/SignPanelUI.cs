@@ -40,6 +40,10 @@ public class SignPanelUI : MonoBehaviour
         if (IsOneDay())
         {
             Debug.Log("可以领取！");
+            // A claim can be made: the buttons that a claim or a failed ad hid come back.
+            signBtns[0].SetActive(true);
+            signBtns[1].SetActive(true);
+            isShowTime = false;
             // Once all seven days are claimed, the next new day restarts the cycle from day one.
             if (signNum >= 7)
             {

@@ -72,11 +72,12 @@ public class StartSceneCtr : MonoBehaviour
     }
 
     /// <summary>
-    /// Consent button handler. Loading starts at once. A permission is requested only if it is not
-    /// already granted.
+    /// Consent button handler. Consent is kept and loading starts at once. A permission is
+    /// requested only if it is not already granted.
     /// </summary>
     public void Argeexy()
     {
+        GameDataManager.SetBool("ARGEEYSZC", true);
         LoadingView.SetActive(true);
         StartCoroutine("loadOver");
 
@@ -136,9 +137,14 @@ public class StartSceneCtr : MonoBehaviour
     IEnumerator GetPhotos()
     {
 
-        UnityWebRequest request = UnityWebRequest.Get("https://config.example/DBMNQ/config.json"); //向一个url发送http GET请求
+        using UnityWebRequest request = UnityWebRequest.Get("https://config.example/DBMNQ/config.json"); //向一个url发送http GET请求
 
         yield return request.SendWebRequest();
+        // A failed request leaves the settings as they are.
+        if (request.result != UnityWebRequest.Result.Success)
+        {
+            yield break;
+        }
         // A missing key or a non-integer value throws here or below. That ends the coroutine,
         // leaves the remaining fields unset and leaves NetworkOk unchanged.
         JsonData levelList = JsonMapper.ToObject(request.downloadHandler.text); //将返回的文本转为json数据

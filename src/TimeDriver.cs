@@ -26,22 +26,37 @@ public class TimeDriver:MonoBehaviour
     {
         if (_laterCallList.Count > 0)
         {
+            // An action that throws is logged, and the rest still run before the list is cleared.
             _laterCallList.ForEach(action =>
             {
-                if (action != null) action();
+                try
+                {
+                    if (action != null) action();
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogError(e);
+                }
             });
             _laterCallList.Clear();
         }
 
         // The lock is held while the actions run, so addMainThread calls from other threads wait
-        // for the batch. If one action throws, the rest of that batch are skipped and cleared too.
+        // for the batch. An action that throws is logged, and the rest of that batch still run.
         lock (luckObj)
         {
             try
             {
                 _mainThreadCallList.ForEach(action =>
                 {
-                    if (action != null) action();
+                    try
+                    {
+                        if (action != null) action();
+                    }
+                    catch (System.Exception e)
+                    {
+                        Debug.LogError(e);
+                    }
                 });
             }
             catch (System.Exception e)

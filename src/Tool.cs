@@ -23,7 +23,7 @@ public class Tool
         int random = 0;
         for (int i = 0; i < original.Count; i++)
         {
-            random = rng.Next(0, original.Count);
+            random = rng.Next(i, original.Count);
 
             if (random != i)
             {

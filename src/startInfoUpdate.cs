@@ -23,7 +23,7 @@ public class startInfoUpdate : MonoBehaviour
         UpdateBtn2();
         for (int i = 0; i < 3; i++)
         {
-            cartinfo.GetChild(i).GetChild(1).GetComponent<Scrollbar>().size = 1.0f;
+            cartinfo.GetChild(i).GetChild(1).GetComponent<Scrollbar>().size = GameTempDate.tInfopercentage[i] * 0.01f;
             cartinfo.GetChild(i).GetChild(2).GetComponent<Text>().text = GameTempDate.tInfopercentage[i] + "%";
         }
     }

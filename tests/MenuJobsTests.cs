@@ -38,6 +38,10 @@ public class MenuJobsTests
         Assert.DoesNotContain("YSZC", later);
         Assert.Contains("Canvas/LoadingView/text: 加载中...", later);
         Assert.Contains("Application.Quit", Play.Run(Play.NewSave(), "click Decline"));
+        // A device that granted the permissions before asks nothing, and the consent is kept too.
+        string granted = Play.NewSave();
+        Play.Run(granted, "click Agree;wait 2", ("PERMISSION_GRANTED", "1"));
+        Assert.DoesNotContain("YSZC", Play.Run(granted, "show;wait 2", ("PERMISSION_GRANTED", "1")));
     }
 
     [Fact]
@@ -87,7 +91,10 @@ public class MenuJobsTests
     public void SignIn_DoubledByAd_OrToastWhenTheAdFails()
     {
         string save = Play.NewPlayer();
-        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", Play.Run(save, "wait 2;click doubleSign;wait 1", ("AD_FAIL", "1")));
+        // The buttons that the failed ad hid come back when the panel opens again.
+        string failed = Play.Run(save, "wait 2;click doubleSign;wait 1;click closeSign;click sign;click doubleSign", ("AD_FAIL", "1"));
+        Assert.Contains("+ Canvas/Toast/msg: 暂无广告", failed);
+        Assert.DoesNotContain("? no active Button named doubleSign", failed);
         string o = Play.Run(save, "wait 2;click doubleSign;wait 1");
         Assert.Contains("+ Canvas/Toast/msg: 金币+ 4000", o);
         Assert.Contains("+ Canvas/TopBar/money_btn/num: 14000", o);
@@ -182,7 +189,11 @@ public class MenuJobsTests
             Assert.Equal(4, Shown(o, city).Count(l => l.EndsWith("/star: 星级关卡")));
             Assert.Equal(4, Shown(o, city).Count(l => l.Contains("/limit: 车型限制: ")));
         }
-        string reset = Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 2;show");
+        string reset = Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 2;show;click type1;wait 1;show");
+        // The reshuffle clears the car limits that it doesn't set: still four in the city.
+        string reopened = reset.Substring(reset.LastIndexOf("clicked type1"));
+        Assert.Equal(4, Shown(reopened, "Canvas/MapChoose/city1/").Count(l => l.Contains("/limit: 车型限制: ")));
+        reset = reset.Substring(0, reset.LastIndexOf("clicked type1"));
         Assert.Matches(@"\+ Canvas/MapChoose/city1/lvInfos/load_\d+/info/name: 港城\d+路", reset.Substring(reset.IndexOf("clicked resetTime")));
         // After the reshuffle each entry shows its own level's marks: 港城N路 has (N - 1) % 3 + 1
         // stars, and only a star level a reward icon.

@@ -1,5 +1,7 @@
 // Remote settings online: the launch reads them from stubs/web's server and the menu builds on them.
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 public class OnlineTests
@@ -35,5 +37,18 @@ public class OnlineTests
         Assert.Contains("+ Canvas/Toast/msg: 兑换成功! 金币: 3000  钻石: 100", o);
         Assert.Contains("+ Canvas/TopBar/money_btn/num: 13000", o);
         Assert.Contains("+ Canvas/Toast/msg: 已领取", o);
+    }
+
+    [Fact]
+    public void SettingsServerDown_MenuRunsAsOffline_RedeemSaysNetworkError()
+    {
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        closed.Stop();
+        string o = Play.Run(Play.NewPlayer(), "wait 2;click closeSign;click cdk;type cdkInput BUS2026;click CDkbtn;wait 1;click CDkbtn;wait 1",
+            ("CONFIG_HOST", "http://" + closed.LocalEndpoint));
+        Assert.DoesNotContain("Exception", o);
+        Assert.Contains("+ Canvas/Toast/msg: 网络错误无法兑换", o);
+        Assert.DoesNotContain("兑换码错误", o);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the game engine's web requests (UnityEngine.Networking, over real HTTP) and its Android
 // bridge (UnityEngine.Android, AndroidJava*), as on a phone with no Java side: calls are printed, and
-// the device grants permission requests unless PERMISSION_DENY is set.
+// the device grants permission requests unless PERMISSION_DENY is set, and has granted them all
+// before the launch when PERMISSION_GRANTED is set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,11 +21,13 @@ namespace UnityEngine.Networking
         public override bool isDone => task.IsCompleted;
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string url { get; set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+        public Result result { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
 
@@ -40,11 +43,14 @@ namespace UnityEngine.Networking
                 {
                     var response = await client.GetAsync(uri);
                     downloadHandler.text = await response.Content.ReadAsStringAsync();
+                    result = response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
                 }
                 // A request that fails leaves the text unset.
-                catch (Exception) { }
+                catch (Exception) { result = Result.ConnectionError; }
             }) };
         }
+
+        public void Dispose() { }
     }
 }
 
@@ -99,7 +105,8 @@ namespace UnityEngine.Android
         public const string ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE";
         public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
         static readonly HashSet<string> granted = new HashSet<string>();
-        public static bool HasUserAuthorizedPermission(string permission) => granted.Contains(permission);
+        public static bool HasUserAuthorizedPermission(string permission) =>
+            granted.Contains(permission) || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PERMISSION_GRANTED"));
         public static void RequestUserPermission(string permission, PermissionCallbacks callbacks)
         {
             bool ok = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PERMISSION_DENY"));
