@@ -191,9 +191,9 @@ public class MenuJobsTests
         }
         string reset = Play.Run(save, Menu + "click type1;wait 1;click resetTime;wait 2;show;click type1;wait 1;show");
         // The reshuffle clears the car limits that it doesn't set: still four in the city.
-        string reopened = reset.Substring(reset.LastIndexOf("clicked type1"));
-        Assert.Equal(4, Shown(reopened, "Canvas/MapChoose/city1/").Count(l => l.Contains("/limit: 车型限制: ")));
-        reset = reset.Substring(0, reset.LastIndexOf("clicked type1"));
+        int reopened = reset.LastIndexOf("clicked type1");
+        Assert.Equal(4, Shown(reset.Substring(reopened), "Canvas/MapChoose/city1/").Count(l => l.Contains("/limit: 车型限制: ")));
+        reset = reset.Substring(0, reopened);
         Assert.Matches(@"\+ Canvas/MapChoose/city1/lvInfos/load_\d+/info/name: 港城\d+路", reset.Substring(reset.IndexOf("clicked resetTime")));
         // After the reshuffle each entry shows its own level's marks: 港城N路 has (N - 1) % 3 + 1
         // stars, and only a star level a reward icon.
