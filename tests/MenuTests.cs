@@ -1,4 +1,4 @@
-// The main menu's jobs played through the start and menu scenes, then the rules they rest on: sign-in
+// The main menu played through the start and menu scenes, then the rules it rests on: sign-in
 // days, lottery prizes, claim counts, unlock prices, level marks.
 using System;
 using System.IO;
@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class MenuJobsTests
+public class MenuTests
 {
     const string Menu = "wait 2;click closeSign;";
 

@@ -3,7 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class GapTests
+public class ResumeAndBoardingSkipTests
 {
     const string Boarded = "click ctngame;goto StopBay;wait 1;click Dashboard_2;wait 13;click Dashboard_2;";
 

@@ -1,11 +1,11 @@
-// The jobs on the road: a level started from the map and played as a player would, then the rules they
-// rest on: the densified route, the distance left, damage by speed, the stat floors saved at the end,
+// A level started from the map and played as a player would, then the rules its play rests on:
+// the densified route, the distance left, damage by speed, the stat floors saved at the end,
 // the star bonus, XP and level.
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class LevelJobsTests
+public class LevelTests
 {
     const string Map = Play.Map;
     const string Go = "click ctngame;goto StopBay;wait 1;click Dashboard_2;";
@@ -163,14 +163,14 @@ public class LevelJobsTests
     }
 
     [Fact]
-    public void Rule_TheDensifiedRouteLeadsToItsFirstAuxiliaryPoint()
+    public void DensifiedRoute_LeadsToItsFirstAuxiliaryPoint()
     {
         // 350 + 250 + 150 to go, plus the first of the two points inserted in the 350 leg, 116.67 away.
         Assert.Contains("HUD/Distance: 4.33Km", Level(Go + "wait 2"));
     }
 
     [Fact]
-    public void Rule_CollisionDamageBySpeed_WithAComplaint()
+    public void CollisionDamage_BySpeed_WithAComplaint()
     {
         string o = Level(Boarded + "goto Barrier;wait 1;goto StopBay;slide Gas 1;wait 7;goto Barrier;wait 1");
         Assert.Contains("Stats/Condition/Text: 95%", o);
@@ -237,7 +237,7 @@ public class LevelJobsTests
     }
 
     [Fact]
-    public void Rule_XpLevelsUpAt100_DoubleByAd()
+    public void Xp_LevelsUpAt100_DoubleByAd()
     {
         string save = Play.NewSave();
         string o = Later(save, "lvxp=90", Map + Boarded + Finish + "click dmoneybtn;wait 2");
