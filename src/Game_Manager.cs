@@ -942,26 +942,26 @@ public class Game_Manager : MonoBehaviour
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetComponent<Text>().text = "50%";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetChild(0).GetComponent<Text>().text = "80%";
                 // Item slots by panel: 4 for fuel, 0 for fatigue, 3 for repair, 1 for boarding.
-                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[4].ToString();
+                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS].ToString();
                 break;
             case (4):
                 TpopUp.carReinfo.text = "当前体力已耗尽，是否进行临时补充";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetComponent<Image>().sprite = TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetComponent<Image>().sprite = TpopUp.Pop1_Images[7];
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetComponent<Text>().text = "50%";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetChild(0).GetComponent<Text>().text = "80%";
-                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[0].ToString();
+                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL].ToString();
                 break;
             case (5):
                 TpopUp.carReinfo.text = "当前车辆已严重损坏，是否进行紧急维修";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetComponent<Image>().sprite = TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetComponent<Image>().sprite = TpopUp.Pop1_Images[8];
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetComponent<Text>().text = "50%";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetChild(0).GetComponent<Text>().text = "80%";
-                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[3].ToString();
+                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX].ToString();
                 Instance.BobaoSound(3, 8);
                 break;
             case (6):
                 TpopUp.Dtime = GameTempDate.wait_people;
-                TpopUp.people_porpNum.text = "x" + GameTempDate.porpsNum[1].ToString();
+                TpopUp.people_porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON].ToString();
                 porpBtnSet();
                 break;
         }
@@ -1024,7 +1024,7 @@ public class Game_Manager : MonoBehaviour
         switch (TpopUp.pType)
         {
             case 3:
-                if (GameTempDate.porpsNum[4] < 1)
+                if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS] < 1)
                 {
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = false;
                 }
@@ -1034,7 +1034,7 @@ public class Game_Manager : MonoBehaviour
                 }
                 break;
             case 4:
-                if (GameTempDate.porpsNum[0] < 1)
+                if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL] < 1)
                 {
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = false;
                 }
@@ -1044,7 +1044,7 @@ public class Game_Manager : MonoBehaviour
                 }
                 break;
             case 5:
-                if (GameTempDate.porpsNum[3] < 1)
+                if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX] < 1)
                 {
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = false;
                 }
@@ -1054,7 +1054,7 @@ public class Game_Manager : MonoBehaviour
                 }
                 break;
             case 6:
-                if (GameTempDate.porpsNum[1] < 1)
+                if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON] < 1)
                 {
                     TpopUp.people_porpNum.transform.parent.GetComponent<Button>().interactable = false;
                 }
@@ -1193,20 +1193,20 @@ public class Game_Manager : MonoBehaviour
         switch (TpopUp.pType)
         {
             case 3:
-                GameTempDate.porpsNum[4]--;
-                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[4].ToString();
+                GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS]--;
+                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS].ToString();
                 break;
             case 4:
-                GameTempDate.porpsNum[0]--;
-                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[0].ToString();
+                GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL]--;
+                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL].ToString();
                 break;
             case 5:
-                GameTempDate.porpsNum[3]--;
-                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[3].ToString();
+                GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX]--;
+                TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX].ToString();
                 break;
             case 6:
-                GameTempDate.porpsNum[1]--;
-                TpopUp.people_porpNum.text = "x" + GameTempDate.porpsNum[1].ToString();
+                GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON]--;
+                TpopUp.people_porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON].ToString();
                 break;
         }
         // Marks this as the item path, so CarREover adds 50 instead of 80.

@@ -810,9 +810,9 @@ public class MainUICtr : MonoBehaviour {
                     // Star mode costs one porpsNum[2]. With none left, a video ad is shown
                     // instead, and the load happens in its callback. The panel closes right away
                     // either way.
-                    if (GameTempDate.porpsNum[2] > 0)
+                    if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.STARTICKET] > 0)
                     {
-                        GameTempDate.porpsNum[2] -= 1;
+                        GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.STARTICKET] -= 1;
                         GameTempDate.isStartLevel = true;
                         LaodScene();
                     }

@@ -36,7 +36,7 @@ public class PorpPanelCtr : MonoBehaviour
                 tempId = 2;
                 // Prop 5 costs 20 diamonds for 1 unit. Every other prop costs 10 diamonds for 2
                 // units.
-                if (porpnumid == 5)
+                if (porpnumid == (int)GameTempDate.GameInfo.Porp.FULLREPAIR)
                 {
                     coinnum = 20;
                     tempId = 1;

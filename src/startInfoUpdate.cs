@@ -34,10 +34,10 @@ public class startInfoUpdate : MonoBehaviour
         realinfobtn.transform.GetChild(1).gameObject.SetActive(false);
         // porpsNum[5] is the item count this button spends. Child 0 shows that count; child 1 is
         // the ad option, shown when the count is zero.
-        if (GameTempDate.porpsNum[5] > 0)
+        if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FULLREPAIR] > 0)
         {
             realinfobtn.transform.GetChild(0).gameObject.SetActive(true);
-            realinfobtn.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "x" + GameTempDate.porpsNum[5];
+            realinfobtn.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FULLREPAIR];
         }
         else
         {
@@ -58,9 +58,9 @@ public class startInfoUpdate : MonoBehaviour
         }
         
         // The item path restores at once. The ad path restores only when the ad callback runs.
-        if (GameTempDate.porpsNum[5]>0)
+        if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FULLREPAIR]>0)
         {
-            GameTempDate.porpsNum[5]--;
+            GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FULLREPAIR]--;
             UpdateBtn();
             resetInfo();
         }
