@@ -60,18 +60,18 @@ public class BusCheck : MonoBehaviour
                     isRedLight = true;
                     StartCoroutine(CloseFpsCheck());
                     Game_Manager.Instance.ShowPop_UpHint(12);
-                    Game_Manager.Instance.BobaoSound(3, 5);
+                    Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 5);
                 }
                 break;
             //减速带违规
             case "F_zuo":
                 other.gameObject.SetActive(false);
-                Game_Manager.Instance.BobaoSound(3, 0);
+                Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 0);
                 break;
             //超速
             case "F_you":
                 other.gameObject.SetActive(false);
-                Game_Manager.Instance.BobaoSound(3, 1);
+                Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 1);
                 break;
             case "F_nixing":
                 // Stores the zone's first child. Entering C counts as wrong-way only if that C is
@@ -84,7 +84,7 @@ public class BusCheck : MonoBehaviour
                 if (nxFbody==other.transform)
                 {
                     Game_Manager.Instance.ShowPop_UpHint(13);
-                    Game_Manager.Instance.BobaoSound(3, 6);
+                    Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 6);
                 }
                 break;
 
@@ -106,7 +106,7 @@ public class BusCheck : MonoBehaviour
                 // All four points inside at once means the bus is in the bay.
                 if (cspos >= 4)
                 {
-                    Game_Manager.Instance.BobaoSound(3, 2);
+                    Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 2);
                     // Zero velocity and kinematic for 1 second hold the bus still before control
                     // returns.
                     rig.velocity = Vector3.zero;
@@ -138,7 +138,7 @@ public class BusCheck : MonoBehaviour
                 //结束检测语音 GameTempDate.SceneIndex - 1
                 if (other.transform.parent.GetChild(1).gameObject.activeSelf)
                 {
-                    Game_Manager.Instance.BobaoSound(2, GameTempDate.SceneIndex - 1);
+                    Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.EndBobao, GameTempDate.SceneIndex - 1);
                 }
                 other.transform.parent.GetChild(1).gameObject.SetActive(false);
                 ebdpeopelpos++;
@@ -153,7 +153,7 @@ public class BusCheck : MonoBehaviour
                     }, 1));
                     RCC_CarControllerV3.carInstance.speed = 0;
                     Game_Manager.Instance.ShowPlayHint(2);
-                    Game_Manager.Instance.BobaoSound(3, 3);
+                    Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 3);
                     Game_Manager.Instance.ShowPop_UpHint(6);
                     Game_Manager.Instance.GameState = 4;
                     Debug.Log("抵达终点车位"+ Game_Manager.Instance.GameState);

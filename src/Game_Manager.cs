@@ -567,7 +567,7 @@ public class Game_Manager : MonoBehaviour
 
     public void PeoPleOver()
     {
-        BobaoSound(1, GameTempDate.SceneIndex - 1);
+        BobaoSound((int)GameTempDate.BoType.StartBobao, GameTempDate.SceneIndex - 1);
         Debug.Log("全部上车");
         peopleMoveSpeed = 1;
         if (GameTempDate.carIndex > 2 && GameTempDate.carIndex < 5)
@@ -957,7 +957,7 @@ public class Game_Manager : MonoBehaviour
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetComponent<Text>().text = "50%";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetChild(0).GetComponent<Text>().text = "80%";
                 TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX].ToString();
-                Instance.BobaoSound(3, 8);
+                Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 8);
                 break;
             case (6):
                 TpopUp.Dtime = GameTempDate.wait_people;
@@ -1105,7 +1105,7 @@ public class Game_Manager : MonoBehaviour
                 if (hasShowetc) break;
                 TpopUp.centerHint.text = "高速费用  金币-" + GameTempDate.fee_deduction[0].ToString();
                 GameTempDate.kcCoin -= GameTempDate.fee_deduction[0];
-                Instance.BobaoSound(3, 4);
+                Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 4);
                 hasShowetc = true;
                 break;
             case 12:
@@ -1377,7 +1377,7 @@ public class Game_Manager : MonoBehaviour
         {
             if (TpopUp.tInfopercentage[0] < 40 && hintcheck[0])   //汽油不足
             {
-                Instance.BobaoSound(3, 9);
+                Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 9);
                 hintcheck[0] = false;
                 ShowPop_UpHint(8);
             }
@@ -1495,7 +1495,7 @@ public class Game_Manager : MonoBehaviour
         {
             hintcheck[2] = false;
             ShowPop_UpHint(10);
-            Instance.BobaoSound(3, 7);
+            Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 7);
         }
         else if (TpopUp.tInfopercentage[2] > 0)
         {
@@ -1664,13 +1664,13 @@ public class Game_Manager : MonoBehaviour
 
         switch (bobaType)
         {
-            case 1:
+            case (int)GameTempDate.BoType.StartBobao:
                 tAudioSource.clip = BobaoPath[int.Parse(GameTempDate.curUseLvinfo[GameTempDate.curUseLvIndex, 8])];
                 break;
-            case 2:
+            case (int)GameTempDate.BoType.EndBobao:
                 tAudioSource.clip = BobaoEndPath[int.Parse(GameTempDate.curUseLvinfo[GameTempDate.curUseLvIndex, 8])];
                 break;
-            case 3:
+            case (int)GameTempDate.BoType.GameStrt:
                 tAudioSource.clip = BobaoRoad[SoundIndex];
                 break;
         }
