@@ -119,7 +119,7 @@ public class BusCheck : MonoBehaviour
                     RCC_CarControllerV3.carInstance.speed = 0;
                     Game_Manager.Instance.ShowPlayHint(2);
                     Game_Manager.Instance.ShowPop_UpHint(6);
-                    Game_Manager.Instance.GameState = 1;
+                    Game_Manager.Instance.GameState = (int)GameTempDate.GameState.Playing;
                 // Passengers board only when car_check[2] and car_check[3] are both true.
                 if (Game_Manager.Instance.Player_CarData.car_check[2]&& Game_Manager.Instance.Player_CarData.car_check[3])
                 {
@@ -155,13 +155,13 @@ public class BusCheck : MonoBehaviour
                     Game_Manager.Instance.ShowPlayHint(2);
                     Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 3);
                     Game_Manager.Instance.ShowPop_UpHint(6);
-                    Game_Manager.Instance.GameState = 4;
+                    Game_Manager.Instance.GameState = (int)GameTempDate.GameState.PeoDeath;
                     Debug.Log("抵达终点车位"+ Game_Manager.Instance.GameState);
                     // GameState was just set to 4, so only the car_check test matters here. When
                     // it passes, the state moves on to 5.
-                    if (Game_Manager.Instance.GameState == 4&& Game_Manager.Instance.Player_CarData.car_check[2] && Game_Manager.Instance.Player_CarData.car_check[3])
+                    if (Game_Manager.Instance.GameState == (int)GameTempDate.GameState.PeoDeath&& Game_Manager.Instance.Player_CarData.car_check[2] && Game_Manager.Instance.Player_CarData.car_check[3])
                     {
-                        Game_Manager.Instance.GameState = 5;
+                        Game_Manager.Instance.GameState = (int)GameTempDate.GameState.PeoRedeath;
                         Game_Manager.Instance.PeoPleOutCar();
                     }
                 }

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class Game_Manager : MonoBehaviour
 {
-    public int GameState = 1;  //1 开始    2 上人    3 出发
+    public int GameState = (int)GameTempDate.GameState.Playing;  //1 开始    2 上人    3 出发
     public static Game_Manager Instance;
     public Text playHint;
     public GameObject FpsDrag, RightBack;

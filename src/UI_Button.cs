@@ -25,7 +25,7 @@ public class UI_Button : MonoBehaviour
         {
             case "Dashboard":
                 //仪表盘代码
-                if (Game_Manager.Instance.GameState == 2 || Game_Manager.Instance.GameState == 5)
+                if (Game_Manager.Instance.GameState == 2 || Game_Manager.Instance.GameState == (int)GameTempDate.GameState.PeoRedeath)
                     break;
                 // Dashboard buttons are named "Dashboard_<n>". The n indexes car_check,
                 // AniisPlaying and car_anis alike, so all three need an entry per switch. A name
@@ -152,7 +152,7 @@ public class UI_Button : MonoBehaviour
                 break;
             case "SetEngine":
                 //接收者设置引擎值
-                if (Game_Manager.Instance.GameState == ((int)GameTempDate.GameState.Playing) && Game_Manager.Instance.GameState != 2 && Game_Manager.Instance.GameState != 5)
+                if (Game_Manager.Instance.GameState == ((int)GameTempDate.GameState.Playing) && Game_Manager.Instance.GameState != 2 && Game_Manager.Instance.GameState != (int)GameTempDate.GameState.PeoRedeath)
                     break;    
                 Game_Manager.Instance.SetEngineState(!Game_Manager.Instance.Player_CarData.engineState);
                 break;
