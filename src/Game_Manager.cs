@@ -562,7 +562,7 @@ public class Game_Manager : MonoBehaviour
         }
 
         StartCoroutine("PeoPleTOCarAni");
-        ShowPop_UpPanel(6);
+        ShowPop_UpPanel((int)GameTempDate.POP_TYPE.PROP);
     }
 
     public void PeoPleOver()
@@ -936,7 +936,7 @@ public class Game_Manager : MonoBehaviour
                 GameTempDate.waitTypeNum = GameTempDate.wait_weixiu;
                 TpopUp.coinNum.text = GameTempDate.wait_weixiu.ToString();
                 break;
-            case (3):
+            case (int)GameTempDate.POP_TYPE.RESCUE_FAILURE:
                 TpopUp.carReinfo.text = "油量已耗尽，是否进行临时补充。";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetComponent<Image>().sprite = TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetComponent<Image>().sprite = TpopUp.Pop1_Images[6];
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetComponent<Text>().text = "50%";
@@ -944,14 +944,14 @@ public class Game_Manager : MonoBehaviour
                 // Item slots by panel: 4 for fuel, 0 for fatigue, 3 for repair, 1 for boarding.
                 TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS].ToString();
                 break;
-            case (4):
+            case (int)GameTempDate.POP_TYPE.INSURANCE:
                 TpopUp.carReinfo.text = "当前体力已耗尽，是否进行临时补充";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetComponent<Image>().sprite = TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetComponent<Image>().sprite = TpopUp.Pop1_Images[7];
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetComponent<Text>().text = "50%";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetChild(0).GetComponent<Text>().text = "80%";
                 TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL].ToString();
                 break;
-            case (5):
+            case (int)GameTempDate.POP_TYPE.MAINTENANCE:
                 TpopUp.carReinfo.text = "当前车辆已严重损坏，是否进行紧急维修";
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetComponent<Image>().sprite = TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(1).GetComponent<Image>().sprite = TpopUp.Pop1_Images[8];
                 TpopUp.Pop_Up.GetChild(1).GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetComponent<Text>().text = "50%";
@@ -959,7 +959,7 @@ public class Game_Manager : MonoBehaviour
                 TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX].ToString();
                 Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 8);
                 break;
-            case (6):
+            case (int)GameTempDate.POP_TYPE.PROP:
                 TpopUp.Dtime = GameTempDate.wait_people;
                 TpopUp.people_porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON].ToString();
                 porpBtnSet();
@@ -982,7 +982,7 @@ public class Game_Manager : MonoBehaviour
             SetEngineState(false);
             porpBtnSet();
         }
-        else if (TpopUp.pType == 6)
+        else if (TpopUp.pType == (int)GameTempDate.POP_TYPE.PROP)
         {
             TpopUp.people_Scrollbar.size = 0;
             TpopUp.Pop_Up.GetChild(5).gameObject.SetActive(true);
@@ -1005,16 +1005,16 @@ public class Game_Manager : MonoBehaviour
             case 2:
                 GameTempDate.UmengEvent("sj_video_cs");
                 break;
-            case 3:
+            case (int)GameTempDate.POP_TYPE.RESCUE_FAILURE:
                 GameTempDate.UmengEvent("sj_video_yx");
                 break;
-            case 4:
+            case (int)GameTempDate.POP_TYPE.INSURANCE:
                 GameTempDate.UmengEvent("sj_video_pl");
                 break;
-            case 5:
+            case (int)GameTempDate.POP_TYPE.MAINTENANCE:
                 GameTempDate.UmengEvent("sj_video_cs");
                 break;
-            case 6:
+            case (int)GameTempDate.POP_TYPE.PROP:
                 GameTempDate.UmengEvent("sj_video_tgdd");
                 break;
         }
@@ -1023,7 +1023,7 @@ public class Game_Manager : MonoBehaviour
     {
         switch (TpopUp.pType)
         {
-            case 3:
+            case (int)GameTempDate.POP_TYPE.RESCUE_FAILURE:
                 if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS] < 1)
                 {
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = false;
@@ -1033,7 +1033,7 @@ public class Game_Manager : MonoBehaviour
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = true;
                 }
                 break;
-            case 4:
+            case (int)GameTempDate.POP_TYPE.INSURANCE:
                 if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL] < 1)
                 {
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = false;
@@ -1043,7 +1043,7 @@ public class Game_Manager : MonoBehaviour
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = true;
                 }
                 break;
-            case 5:
+            case (int)GameTempDate.POP_TYPE.MAINTENANCE:
                 if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX] < 1)
                 {
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = false;
@@ -1053,7 +1053,7 @@ public class Game_Manager : MonoBehaviour
                     TpopUp.porpNum.transform.parent.GetComponent<Button>().interactable = true;
                 }
                 break;
-            case 6:
+            case (int)GameTempDate.POP_TYPE.PROP:
                 if (GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON] < 1)
                 {
                     TpopUp.people_porpNum.transform.parent.GetComponent<Button>().interactable = false;
@@ -1158,7 +1158,7 @@ public class Game_Manager : MonoBehaviour
     {
         while (popCurtime > 0)
         {
-            if (TpopUp.pType == 6)
+            if (TpopUp.pType == (int)GameTempDate.POP_TYPE.PROP)
             {
                 TpopUp.people_time.text = string.Format("{0:D2}:{1:D2}:{2:D2}", ((popCurtime / 3600)), ((popCurtime / 60) % 60), (popCurtime % 60));
             }
@@ -1168,7 +1168,7 @@ public class Game_Manager : MonoBehaviour
             }
             yield return GameTempDate.wts;
             popCurtime--;
-            if (TpopUp.pType == 6)
+            if (TpopUp.pType == (int)GameTempDate.POP_TYPE.PROP)
             {
                 // Integer division before scaling. Example: Dtime 30 and popCurtime 20 give 2000 /
                 // 30 = 66, so the bar size is 1 - 0.66 = 0.34. The loop is skipped when Dtime is
@@ -1192,19 +1192,19 @@ public class Game_Manager : MonoBehaviour
     {
         switch (TpopUp.pType)
         {
-            case 3:
+            case (int)GameTempDate.POP_TYPE.RESCUE_FAILURE:
                 GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS]--;
                 TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.HIGHSPEEDGAS].ToString();
                 break;
-            case 4:
+            case (int)GameTempDate.POP_TYPE.INSURANCE:
                 GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL]--;
                 TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.REDBULL].ToString();
                 break;
-            case 5:
+            case (int)GameTempDate.POP_TYPE.MAINTENANCE:
                 GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX]--;
                 TpopUp.porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.FIXBOX].ToString();
                 break;
-            case 6:
+            case (int)GameTempDate.POP_TYPE.PROP:
                 GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON]--;
                 TpopUp.people_porpNum.text = "x" + GameTempDate.porpsNum[(int)GameTempDate.GameInfo.Porp.SENDCOUPON].ToString();
                 break;
@@ -1240,7 +1240,7 @@ public class Game_Manager : MonoBehaviour
                 hintcheck[2] = true;
                 PlayerCtr.Instance.ReMesh();
                 break;
-            case (3):
+            case (int)GameTempDate.POP_TYPE.RESCUE_FAILURE:
                 if (!GameTempDate.reCarByAD)
                 {
                     TpopUp.tInfopercentage[0] += 50;
@@ -1259,7 +1259,7 @@ public class Game_Manager : MonoBehaviour
                 lastyh = TpopUp.tInfopercentage[0];
                 RCC_CarControllerV3.carInstance.SetEngine(true);
                 break;
-            case (4):
+            case (int)GameTempDate.POP_TYPE.INSURANCE:
                 if (!GameTempDate.reCarByAD)
                 {
                     TpopUp.tInfopercentage[1] += 50;
@@ -1276,7 +1276,7 @@ public class Game_Manager : MonoBehaviour
                 hintcheck[4] = true;
                 lastyh = TpopUp.tInfopercentage[0];
                 break;
-            case (5):
+            case (int)GameTempDate.POP_TYPE.MAINTENANCE:
                 if (!GameTempDate.reCarByAD)
                 {
                     TpopUp.tInfopercentage[2] += 50;
@@ -1293,7 +1293,7 @@ public class Game_Manager : MonoBehaviour
                 hintcheck[5] = true;
                 PlayerCtr.Instance.ReMesh();
                 break;
-            case (6):
+            case (int)GameTempDate.POP_TYPE.PROP:
                 StopCoroutine("PeoPleTOCarAni");
                 for (int i = 0; i < wait_people.childCount; i++)
                 {
@@ -1384,7 +1384,7 @@ public class Game_Manager : MonoBehaviour
             else if (TpopUp.tInfopercentage[0] < 1 && hintcheck[3])
             {
                 hintcheck[3] = false;
-                ShowPop_UpPanel(3);
+                ShowPop_UpPanel((int)GameTempDate.POP_TYPE.RESCUE_FAILURE);
             }
             if (TpopUp.tInfopercentage[1] < 50 && hintcheck[1])
             {
@@ -1394,7 +1394,7 @@ public class Game_Manager : MonoBehaviour
             else if (TpopUp.tInfopercentage[1] < 1 && hintcheck[4])
             {
                 hintcheck[4] = false;
-                ShowPop_UpPanel(4);
+                ShowPop_UpPanel((int)GameTempDate.POP_TYPE.INSURANCE);
             }
 
             if (TpopUp.tInfopercentage[2] < 45 && hintcheck[2])
@@ -1405,7 +1405,7 @@ public class Game_Manager : MonoBehaviour
             else if (TpopUp.tInfopercentage[2] < 1 && hintcheck[5])
             {
                 hintcheck[5] = false;
-                ShowPop_UpPanel(5);
+                ShowPop_UpPanel((int)GameTempDate.POP_TYPE.MAINTENANCE);
             }
         }
         Updatethreeinfo();
