@@ -227,15 +227,15 @@ public class GroMoreAD
 
         string codeId = "";
         // The ad unit id is picked by distribution channel.
-        if (StartSceneCtr.GAME_CHANNEL == "official")
+        if (StartSceneCtr.GAME_CHANNEL == EnumGameChannel.official)
         {
             codeId = "YOUR_OFFICIAL_CODE_ID";
         }
-        else if (StartSceneCtr.GAME_CHANNEL == "taptap")
+        else if (StartSceneCtr.GAME_CHANNEL == EnumGameChannel.taptap)
         {
             codeId = "YOUR_TAPTAP_CODE_ID";
         }
-        else if (StartSceneCtr.GAME_CHANNEL == "hykb")
+        else if (StartSceneCtr.GAME_CHANNEL == EnumGameChannel.hykb)
         {
             codeId = "YOUR_HYKB_CODE_ID";
         }
