@@ -47,7 +47,7 @@ public class BusCheck : MonoBehaviour
                 // Disabling the parent turns off the whole light zone, so each light can fire only
                 // once.
                 other.transform.parent.gameObject.SetActive(false);
-                // Blocks further red-light faults until CloseFpsCheck clears the flag after 10
+                // Blocks further red-light faults until CloseRedLightCheck clears the flag after 10
                 // seconds.
                 if (isRedLight)
                 {
@@ -58,7 +58,7 @@ public class BusCheck : MonoBehaviour
                 if (redFbody == other.transform.parent)
                 {
                     isRedLight = true;
-                    StartCoroutine(CloseFpsCheck());
+                    StartCoroutine(CloseRedLightCheck());
                     Game_Manager.Instance.ShowPop_UpHint(12);
                     Game_Manager.Instance.BobaoSound((int)GameTempDate.BoType.GameStrt, 5);
                 }
@@ -281,7 +281,7 @@ public class BusCheck : MonoBehaviour
     /// <summary>
     /// Ends the 10-second red-light lock.
     /// </summary>
-    IEnumerator CloseFpsCheck()
+    IEnumerator CloseRedLightCheck()
     {
         yield return new WaitForSeconds(10);
         isRedLight = false;

@@ -161,10 +161,10 @@ public class LotteryCtr : MonoBehaviour
         Vector3 iniRote = rotatePanel.transform.localEulerAngles;
         // Goes to the next multiple of 360, then adds the prize angle and two more turns. For
         // z=100: 100+260+30+720 = 1110, which stops at 30.
-        var rotatex = rotatePanel.transform.localEulerAngles.z +
+        var targetZ = rotatePanel.transform.localEulerAngles.z +
             (360 - (rotatePanel.transform.localEulerAngles.z % 360) + rotateZ[rType]) + 360 * 2;
         float tempps = rotatePanel.transform.localEulerAngles.z;
-        DOTween.To(() => tempps, x => tempps = x, rotatex, 3f).OnUpdate(() =>
+        DOTween.To(() => tempps, x => tempps = x, targetZ, 3f).OnUpdate(() =>
         {
             rotateV3.z = tempps;
             rotatePanel.transform.localEulerAngles = rotateV3;

@@ -155,8 +155,8 @@ public class MainUICtr : MonoBehaviour {
         else if (index == 3)
         {
             //打开抽奖一次
-            bool isHasLottery = GameTempDate.lotteryTime < 1;
-            lotteryPanel.SetActive(!isHasLottery);
+            bool noLotteryLeft = GameTempDate.lotteryTime < 1;
+            lotteryPanel.SetActive(!noLotteryLeft);
         }
     }
 
@@ -194,7 +194,7 @@ public class MainUICtr : MonoBehaviour {
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
-            StartCoroutine(GetPhotos());
+            StartCoroutine(GetConfig());
             return;
         }
         if (GameTempDate.isInitMap)
@@ -210,7 +210,7 @@ public class MainUICtr : MonoBehaviour {
     /// uses them. NetworkOk then lets the code button skip a second fetch. A failed fetch builds the
     /// maps as offline.
     /// </summary>
-    IEnumerator GetPhotos()
+    IEnumerator GetConfig()
     {
         using UnityWebRequest request = UnityWebRequest.Get("https://res.game-config.example/bus/config.json");
         yield return request.SendWebRequest();
@@ -506,15 +506,15 @@ public class MainUICtr : MonoBehaviour {
     /// </summary>
     public void InitLvInfoView(Transform infoView, int levelNum)
     {
-        int a = (levelNum / 3) * 400;
+        int height = (levelNum / 3) * 400;
         // Random.Range with ints leaves out the upper bound, so this draws 1..99 and yields 0..3.
         // A 0 comes up 24 times in 99; each of the others comes up 25 times.
         GameTempDate.starType = UnityEngine.Random.Range(1, 100) % 4;
         if (levelNum % 3 != 0)
         {
-            a += 400;
+            height += 400;
         }
-        infoView.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(1679, a);
+        infoView.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(1679, height);
         // Entries are cloned only while the list holds fewer than five children, so a later call
         // keeps the existing entries instead of adding more.
         if (infoView.childCount < 5)

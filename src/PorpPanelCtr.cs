@@ -26,25 +26,25 @@ public class PorpPanelCtr : MonoBehaviour
         Transform currenttrans = EventSystem.current.currentSelectedGameObject.transform;
         // Buttons are named "porp_N", where N is the prop index.
         string objectname = currenttrans.name.Split('_')[0];
-        int porpnumid, coinnum, tempId;
+        int porpnumid, coinnum, buyNum;
         switch (objectname)
         {
             
             case "porp":
                 porpnumid = int.Parse(currenttrans.name.Split('_')[1]);
                 coinnum = 10;
-                tempId = 2;
+                buyNum = 2;
                 // Prop 5 costs 20 diamonds for 1 unit. Every other prop costs 10 diamonds for 2
                 // units.
                 if (porpnumid == (int)GameTempDate.GameInfo.Porp.FULLREPAIR)
                 {
                     coinnum = 20;
-                    tempId = 1;
+                    buyNum = 1;
                 }
                 if (GameTempDate.diamond >= coinnum)
                 {
                     GameTempDate.diamond -= coinnum;
-                    GameTempDate.porpsNum[porpnumid] += tempId;
+                    GameTempDate.porpsNum[porpnumid] += buyNum;
                     EventCtrl.Instance.DispatchEvent(EventCtrlType.UpdateCoin);
                     ResetPanel();
                 }

@@ -4,8 +4,8 @@ using UnityEngine;
 public class RewardVideoAdListener : ABURewardVideoAdCallback
 {
     private GroMoreAD adObj;
-    public RewardVideoAdListener(GroMoreAD example){
-        this.adObj = example;
+    public RewardVideoAdListener(GroMoreAD adObj){
+        this.adObj = adObj;
     }
 
     public void OnError(int code, string message)

@@ -131,10 +131,10 @@ public class StartSceneCtr : MonoBehaviour
         //如果有网络,则执行联网操作
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
-            StartCoroutine(GetPhotos());
+            StartCoroutine(GetConfig());
         }
     }
-    IEnumerator GetPhotos()
+    IEnumerator GetConfig()
     {
 
         using UnityWebRequest request = UnityWebRequest.Get("https://config.example/DBMNQ/config.json"); //向一个url发送http GET请求
@@ -147,25 +147,25 @@ public class StartSceneCtr : MonoBehaviour
         }
         // A missing key or a non-integer value throws here or below. That ends the coroutine,
         // leaves the remaining fields unset and leaves NetworkOk unchanged.
-        JsonData levelList = JsonMapper.ToObject(request.downloadHandler.text); //将返回的文本转为json数据
-        GameTempDate.mlevelupdateTime = int.Parse(levelList["p1"].ToString());
-        GameTempDate.mlevelNum = int.Parse(levelList["p2"].ToString());
-        GameTempDate.mstarNum = int.Parse(levelList["p3"].ToString());
-        GameTempDate.mcarNum = int.Parse(levelList["p4"].ToString());
-        GameTempDate.mstarcarNum = int.Parse(levelList["p5"].ToString());
+        JsonData config = JsonMapper.ToObject(request.downloadHandler.text); //将返回的文本转为json数据
+        GameTempDate.mlevelupdateTime = int.Parse(config["p1"].ToString());
+        GameTempDate.mlevelNum = int.Parse(config["p2"].ToString());
+        GameTempDate.mstarNum = int.Parse(config["p3"].ToString());
+        GameTempDate.mcarNum = int.Parse(config["p4"].ToString());
+        GameTempDate.mstarcarNum = int.Parse(config["p5"].ToString());
         // Index 0 is not overwritten by the config.
-        GameTempDate.carUnlockCondition[1] = int.Parse(levelList["car2"].ToString());
-        GameTempDate.carUnlockCondition[2] = int.Parse(levelList["car3"].ToString());
-        GameTempDate.carUnlockCondition[3] = int.Parse(levelList["car4"].ToString());
-        GameTempDate.carUnlockCondition[4] = int.Parse(levelList["car5"].ToString());
-        GameTempDate.wait_jiayou = int.Parse(levelList["jiayou"].ToString());
-        GameTempDate.wait_weixiu = int.Parse(levelList["weixiu"].ToString());
-        GameTempDate.wait_xiuxi = int.Parse(levelList["xiuxi"].ToString());
+        GameTempDate.carUnlockCondition[1] = int.Parse(config["car2"].ToString());
+        GameTempDate.carUnlockCondition[2] = int.Parse(config["car3"].ToString());
+        GameTempDate.carUnlockCondition[3] = int.Parse(config["car4"].ToString());
+        GameTempDate.carUnlockCondition[4] = int.Parse(config["car5"].ToString());
+        GameTempDate.wait_jiayou = int.Parse(config["jiayou"].ToString());
+        GameTempDate.wait_weixiu = int.Parse(config["weixiu"].ToString());
+        GameTempDate.wait_xiuxi = int.Parse(config["xiuxi"].ToString());
         // A fixed value, not taken from the config.
         GameTempDate.wait_people = 8;
-        GameTempDate.cdk_money = int.Parse(levelList["cdk_money"].ToString());
-        GameTempDate.cdk_diamond = int.Parse(levelList["cdk_diamond"].ToString());
-        GameTempDate.cdk_checknum = levelList["cdk_checknum"].ToString();
+        GameTempDate.cdk_money = int.Parse(config["cdk_money"].ToString());
+        GameTempDate.cdk_diamond = int.Parse(config["cdk_diamond"].ToString());
+        GameTempDate.cdk_checknum = config["cdk_checknum"].ToString();
         GameTempDate.cdk_endTime = "2099_13_32";
         GameTempDate.NetworkOk = true;
     }

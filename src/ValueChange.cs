@@ -17,11 +17,11 @@ public class ValueChange : MonoBehaviour {
     /// </summary>
     public void HandUp()
     {
-      float  tempps2 = changeImage.fillAmount;
-        DOTween.To(() => tempps2, x => tempps2 = x, 0, 0.2f)
+      float  pedal = changeImage.fillAmount;
+        DOTween.To(() => pedal, x => pedal = x, 0, 0.2f)
           .OnUpdate(() =>
           {
-              changeImage.fillAmount = transform.GetComponent<Scrollbar>().value = Game_Manager.Instance.Player_CarData.gasR = tempps2;
+              changeImage.fillAmount = transform.GetComponent<Scrollbar>().value = Game_Manager.Instance.Player_CarData.gasR = pedal;
           });
 
     }

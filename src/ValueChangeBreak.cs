@@ -16,11 +16,11 @@ public class ValueChangeBreak : MonoBehaviour {
     }
    public void HandUp()
     {
-        float tempps2 = changeImage.fillAmount;
-            DOTween.To(() => tempps2, x => tempps2 = x, 0, 0.2f)
+        float pedal = changeImage.fillAmount;
+            DOTween.To(() => pedal, x => pedal = x, 0, 0.2f)
           .OnUpdate(() =>
           {
-              changeImage.fillAmount = transform.GetComponent<Scrollbar>().value = Game_Manager.Instance.Player_CarData.breakR = tempps2;
+              changeImage.fillAmount = transform.GetComponent<Scrollbar>().value = Game_Manager.Instance.Player_CarData.breakR = pedal;
           });
 
         // The handbrake sound plays right at release, not after the 0.2 s tween, and only for cars

@@ -38,7 +38,7 @@ public class RCC_CarControllerV3 : MonoBehaviour {
 	public WheelCollider FrontLeftWheelCollider, FrontRightWheelCollider, RearLeftWheelCollider, RearRightWheelCollider;
 
 	const float maxspeed = 120f, maxReverseSpeed = 30f, acceleration = 15f, brakeForce = 40f, rollingResistance = 2f;
-	float moving = 1f;
+	float motionSign = 1f;
 
 	void OnEnable() {
 		carInstance = this;
@@ -62,7 +62,7 @@ public class RCC_CarControllerV3 : MonoBehaviour {
 	void Update() {
 		Game_Manager.PlayerCarData data = Game_Manager.Instance.Player_CarData;
 		Rigidbody rigid = GetComponent<Rigidbody>();
-		float dt = Time.deltaTime, v = speed * moving;
+		float dt = Time.deltaTime, v = speed * motionSign;
 		bool drive = engineRunning && fuelTank > 0 && !NGear;
 
 		if (drive && data.activeCControl && direction == 1 && data.breakR == 0) {
@@ -78,7 +78,7 @@ public class RCC_CarControllerV3 : MonoBehaviour {
 		v = Mathf.Clamp(v, -maxReverseSpeed, maxspeed);
 
 		if (v != 0)
-			moving = v > 0 ? 1f : -1f;
+			motionSign = v > 0 ? 1f : -1f;
 		speed = Mathf.Abs(v);
 		rigid.velocity = transform.forward * (v / 3.6f);
 		transform.position += rigid.velocity * dt;
