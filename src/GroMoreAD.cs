@@ -159,8 +159,7 @@ public class GroMoreAD
     /// <param name="result"></param>
     public void onLoadOver(ResultData result)
     {
-        string str = LitJson.JsonMapper.ToJson(result);
-        Debug.Log($"[GROMORE] 加载完成结果：{str} Thread:{System.Threading.Thread.CurrentThread.ManagedThreadId}");
+        Debug.Log($"[GROMORE] 加载完成结果：{LitJson.JsonMapper.ToJson(result)} Thread:{System.Threading.Thread.CurrentThread.ManagedThreadId}");
 
         // Loading ends on any result. On failure the waiting caller gets the error and its
         // callback is dropped.

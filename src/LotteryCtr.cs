@@ -158,7 +158,6 @@ public class LotteryCtr : MonoBehaviour
             rType = 1;
         }
 
-        Vector3 iniRote = rotatePanel.transform.localEulerAngles;
         // Goes to the next multiple of 360, then adds the prize angle and two more turns. For
         // z=100: 100+260+30+720 = 1110, which stops at 30.
         var targetZ = rotatePanel.transform.localEulerAngles.z +

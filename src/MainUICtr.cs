@@ -95,7 +95,6 @@ public class MainUICtr : MonoBehaviour {
         SkinChoosePanel = SkinPanel.GetChild(0).GetChild(0).GetChild(0);
         SkinColorPanel = tyBtn.transform.GetChild(0).GetChild(0).GetChild(0);
         Time.timeScale = 1;
-        AudioSource _AudioSource = GetComponent<AudioSource>();
         if (!GameDataManager.GetBool("hasCreateCmp3"))
         {
             CreateCmpPlane.SetActive(true);
@@ -734,9 +733,7 @@ public class MainUICtr : MonoBehaviour {
                     {
                         if (item.isOn)
                         {
-                            int _num;
-                            int.TryParse(item.gameObject.name, out _num);
-                            _lvtindex = _num;
+                            int.TryParse(item.gameObject.name, out _lvtindex);
                             break;
                         }
                     }

@@ -60,8 +60,7 @@ public class RewardAdInteractionListener : ABURewardAdInteractionCallback
     //视频播放失败回调
     public void OnVideoError(int errCode, string errMsg)
     {
-        string toastMsg =   " < Unity Log > ...play error code:" + errCode + ",errMsg:" + errMsg;
-        Debug.LogError("[SDK] OnVideoError "+toastMsg);
+        Debug.LogError("[SDK] OnVideoError  < Unity Log > ...play error code:" + errCode + ",errMsg:" + errMsg);
         if (GroMoreAD.isShowLog)
         {
             Debug.LogError("[广告] OnVideoError code:" + errCode +", errMsg:"+errMsg);
